@@ -1,0 +1,18 @@
+namespace Assets.CyneTec.Unity3D.Popup
+{
+    /// <summary>
+    /// Whether the player may dismiss the popup without acting.
+    /// </summary>
+    public enum NotifyStatus
+    {
+        Optional,
+        Required
+    }
+
+    // for analytics.
+    public enum TextPopupType
+    {
+        FullScreenPopup,
+        CenteredPopup
+    }
+}

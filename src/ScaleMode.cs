@@ -1,0 +1,11 @@
+/// <summary>
+/// What a widget's relative size is measured against.
+/// </summary>
+public enum ScaleMode
+{
+    ScreenWidth,
+    ScreenHeight,
+    MinOfWidthAndHeight,
+    MaxOfWidthAndHeight,
+    BasedOnOtherWidgetKeepingRatio
+}
