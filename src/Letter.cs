@@ -101,7 +101,7 @@ public class Letter : Assets.Scripts.Models.PlayableMonoBehaviour
 
         if (LetterWidget is UISprite)
         {
-            (LetterWidget as UISprite).spriteName = _letterStateHightlightSpriteName;
+            (LetterWidget as UISprite).spriteName = _letterStateNormalSpriteName;
         }
 
         _hightlighedLetter = null;
@@ -125,7 +125,7 @@ public class Letter : Assets.Scripts.Models.PlayableMonoBehaviour
 
         if (LetterWidget is UISprite)
         {
-            (LetterWidget as UISprite).spriteName = _letterStateNormalSpriteName;
+            (LetterWidget as UISprite).spriteName = _letterStateHightlightSpriteName;
         }
 
         if (sayLetter)

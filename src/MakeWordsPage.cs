@@ -4,7 +4,7 @@ using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
 using Assets.Models;
 using Assets.Scripts;
-using Assets.Scripts.Application;
+using static Assets.Scripts.Application;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.MakeWords;
 using Assets.Scripts.Pages;

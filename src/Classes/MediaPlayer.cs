@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.Animations;
-using Assets.CyneTec.Unity3D.GeneralAnimations;
 using Assets.CyneTec.Unity3D.Media;
 using Assets.CyneTec.Unity3D.Timer;
 using Assets.Scripts;

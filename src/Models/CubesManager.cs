@@ -4,7 +4,7 @@ using System.Linq;
 using Assets.CyneTec.Unity3D.Timer;
 using Assets.Pages;
 using Assets.Scripts;
-using Assets.Scripts.Application;
+using static Assets.Scripts.Application;
 using UnityEngine;
 
 namespace Assets.Models
@@ -36,6 +36,8 @@ namespace Assets.Models
     private GameObject _loadedCubesAtlasPrefab;
 
     private UIAtlas _cubesAtlas;
+
+    public event EventHandler CubeRotated;
 
     #region Properties
     public List<MakeWordCube> MakeWordCubes
@@ -130,6 +132,10 @@ namespace Assets.Models
         {
           MediaPlayer.PlaySound(cube.VisibleFaceString());
         };
+        cube.Rotated += (sender, args) =>
+        {
+          if (CubeRotated != null) CubeRotated(this, EventArgs.Empty);
+        };
 
         _cubes3D.Add(cube);
         xCenter += 1.5f * CubeSizeInScale;
@@ -163,6 +169,22 @@ namespace Assets.Models
       }
 
       return true;
+    }
+
+    /// <summary>
+    /// The first cube, in spelling order, whose front face is not its answer; null when all are.
+    /// </summary>
+    public Cube3D GetFirstUnansweredCube()
+    {
+      for (int i = 0; i < _makeWordCubes.Count; i++)
+      {
+        if (!_makeWordCubes[i].Answer.ToString().Equals(_cubes3D[i].VisibleFaceString()))
+        {
+          return _cubes3D[i];
+        }
+      }
+
+      return null;
     }
 
     public void AnimateSolvedTask(Action OnCompleteAnimation)

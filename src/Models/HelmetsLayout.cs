@@ -4,7 +4,7 @@ using Assets.Classes.Models.TryReading;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using Assets.CyneTec.Unity3D.Timer;
-using Assets.Scripts.Application;
+using static Assets.Scripts.Application;
 using Assets.Scripts.Models;
 using UnityEngine;
 using Application = UnityEngine.Application;

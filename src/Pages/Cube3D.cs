@@ -31,6 +31,7 @@ namespace Assets.Pages
 
         public event EventHandler ClickOnCube;
         public event EventHandler OnFinishedScaleAnimation;
+        public event EventHandler Rotated;
 
         public bool RotationEnabled { get; set; }
 
@@ -253,7 +254,10 @@ namespace Assets.Pages
                 fromAngleY += 360;
             }
  
-            RotateCubeAnimation(toAngleX, fromAngleX, fromAngleY, toAngleY, 200, null);
+            RotateCubeAnimation(toAngleX, fromAngleX, fromAngleY, toAngleY, 200, () =>
+            {
+                if (Rotated != null) Rotated(this, EventArgs.Empty);
+            });
         }
 
         private readonly Dictionary<string, int> _facesAnglesMap = new Dictionary<string, int> { { "frontFace", 0 }, { "backFace", 180 }, { "leftFace", 270 }, { "rightFace", 90 } };
@@ -294,6 +298,29 @@ namespace Assets.Pages
             storyboard.Begin();
         }
 
+        /// <summary>
+        /// Turns the cube 20° the way a right-to-left swipe would and back, unless a snap is
+        /// running.
+        /// </summary>
+        public void ShowTurnHint()
+        {
+            if (_animationRun) return;
+            _animationRun = true;
+
+            var storyboard = gameObject.AddComponent<Storyboard>();
+            var hintAnimation = new DoubleAnimation
+            {
+                From = AngleY,
+                To = AngleY + 20,
+                Duration = TimeSpan.FromMilliseconds(300),
+                AutoReverse = true
+            };
+            hintAnimation.Tick += value => AngleY = (float) value;
+            storyboard.Children.Add(hintAnimation);
+            storyboard.Completed += (sender, args) => _animationRun = false;
+            storyboard.Begin();
+        }
+
         public void ScaleAnimationFinished()
         {
             if (OnFinishedScaleAnimation != null)
@@ -308,10 +335,10 @@ namespace Assets.Pages
 
         public string VisibleFaceString()
         {
-            // This matches only when the whole part of AngleY is exactly 0, 90, 180 or 270. Any
-            // other angle gives a null key, and the lookup below throws, so call it once a snap
-            // has settled.
-            string faceKey = _facesAnglesMap.FirstOrDefault(pair => pair.Value == (int)AngleY).Key;
+            // This matches only when AngleY rounds to 0, 90, 180 or 270 (an angle read back as
+            // 89.999 counts as 90). Any other angle gives a null key, and the lookup below throws,
+            // so call it once a snap has settled.
+            string faceKey = _facesAnglesMap.FirstOrDefault(pair => pair.Value == Mathf.RoundToInt(AngleY) % 360).Key;
             Debug.Log("faceKey = " + faceKey);
             Debug.Log("faceKey = " + faceKey + " angle y = " + AngleY + " visisble LetterLabel = " + _facesToStringDictionary[faceKey]);
             return _facesToStringDictionary[faceKey];

@@ -31,7 +31,7 @@ namespace Assets.Scripts
 		/// relative order is kept. It returns the highest child depth, or level + 1 when no
 		/// children are included.
 		/// </summary>
-		public static int BringDepthToLevel(this GameObject gameObject, int level, bool includeChildren)
+		public static int BringDepthToLevel(this GameObject gameObject, int level, bool includeChildren = true)
 		{
 			var widgetOfCurrentGameObject = gameObject.GetComponent<UIWidget>();
 			int gameObjectExDepth = widgetOfCurrentGameObject.depth;

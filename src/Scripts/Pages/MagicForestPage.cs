@@ -9,7 +9,7 @@ namespace Assets.Scripts.Pages
     using Assets.CyneTec.Unity3D.Timer;
     using Models.MagicForest;
     using UnityEngine;
-    using Application = global::Application;
+    using Application = Assets.Scripts.Application;
     using DebugTool = Models.MagicForest.DebugTool;
     #endregion
 
@@ -94,9 +94,9 @@ namespace Assets.Scripts.Pages
                 pot.CurrentState = PotStates.PouringProcessing;
                 Pot.EnableTouches = false;
 
-                // Green and pink pots pour from the left point; every other type pours from the
+                // Yellow and pink pots pour from the left point; every other type pours from the
                 // right.
-                Transform pouringPoint = pot.Type == PotType.Green || pot.Type == PotType.Pink
+                Transform pouringPoint = pot.Type == PotType.Yellow || pot.Type == PotType.Pink
                     ? PouringPointLeft
                     : PouringPointRight;
 
@@ -611,7 +611,7 @@ namespace Assets.Scripts.Pages
                 {
                     if (removeLetters)
                     {
-                        Rocks[localI].RotateAndRemoveLetter();
+                        Rocks[localI].RotateAndRemoveLetter(null);
                     }
                     else
                     {
@@ -691,7 +691,7 @@ namespace Assets.Scripts.Pages
                 // mid-gesture. Clearing the field makes the hint stop only once.
                 if (pot != _tutorialPot && _tutorialPot != null)
                 {
-                    _tutorialPot.ReturnToInitPositionImmediately();
+                    _tutorialPot.ReturnToInitPositionImmediately(null);
                 }
                 _tutorialPot.StopHintHand();
                 _tutorialPot = null;

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Pages
     using Assets.CyneTec.Unity3D.Pages;
     using Assets.CyneTec.Unity3D.Popup;
     using UnityEngine;
-    using Application = global::Application;
+    using Application = Assets.Scripts.Application;
 
     #endregion
 

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.DynamicTexture;
 using Assets.CyneTec.Unity3D.HandHint.Swipe;
 using Assets.CyneTec.Unity3D.HandHint.Tap;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
 using Assets.CyneTec.Unity3D.Timer;
 using Assets.Models;
+using Assets.Pages;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.MakeWords;
 using UnityEngine;
@@ -105,6 +105,7 @@ namespace Assets.Scripts.Pages
 			base.OnNavigatedTo(arg);
 			FlurryAgent.Instance.logEvent("Started activity #3");
 			BlockAllTouches(false);
+			_cubesManager.LoadCubesAtlas();
 			// The index starts at -1 after InitGameData, so this step lands on task 0.
 			GoToNextTask();
 			ShowTask(true);

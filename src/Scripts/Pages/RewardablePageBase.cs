@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.EventArgs;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.ProgressTools;
 using Assets.CyneTec.Unity3D.Timer;
@@ -205,6 +204,7 @@ namespace Assets.Scripts.Pages
 	    {
             List<string> pieceIds = RewardsAndActivitiesRelations.GetPieceIdByActivity(GetType());
             if (RewardsDataManager.Instance.CurrentReward == null) return "-1";
+            if (pieceIds == null) return "-1";
             foreach (string pieceId in pieceIds)
             {
                 if (!RewardsDataManager.Instance.CurrentReward.PartAlreadyInstalled(pieceId))
@@ -342,7 +342,7 @@ namespace Assets.Scripts.Pages
 			HomeButton.alpha = 0.8f;
 		}
 
-		protected void AnimateUpdateProgressBar(Action callback, TimeSpan delay)
+		protected void AnimateUpdateProgressBar(Action callback, TimeSpan delay = default(TimeSpan))
 		{
 			if (! _needTrackProgress)
 			{

@@ -9,7 +9,6 @@ using Assets.CyneTec.Unity3D.Input;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.Popup;
 using Assets.CyneTec.Unity3D.Timer;
-using Assets.CyneTec.Unity3D.Unity3D.Animation;
 using Assets.Scripts.Models.Rewards;
 using UnityEngine;
 using System.Linq;
@@ -70,6 +69,15 @@ namespace Assets.Scripts.Pages
 
             ResetButton.Click += (sender, args) => ShowPopUp();
 
+            GoSelectToysButton.GetComponent<UIButtonSimple>().Click +=
+                (sender, args) =>
+                {
+                    // Navigates first, so the target page is last in the stack when
+                    // RemovePagesToMain keeps only the first and last pages.
+                    ApplicationBase.NavigationController.NavitageTo(_nextPage);
+                    RemovePagesToMain();
+                };
+
             _repeatButtonPlayHint = new RepeatHint(TapHintHand.gameObject, TimeSpan.FromSeconds(3f),
                 TimeSpan.FromSeconds(5f), 3, () =>
                 {
@@ -107,7 +115,7 @@ namespace Assets.Scripts.Pages
         {
 
             var popup = ApplicationBase.NavigationController.ActivPage().CreatePopUp();
-            popup.SetButtonsCount(2);
+            popup.SetButtonsCount(2, false);
             popup.Depth = 40;
             popup.SetTitle(string.Empty);
             popup.SetMessage("Are you sure you want to reset your rewards?");
@@ -456,14 +464,6 @@ namespace Assets.Scripts.Pages
 
         private void PlayIntro()
         {
-            GoSelectToysButton.GetComponent<UIButtonSimple>().Click +=
-                (sender, args) =>
-                {
-                    // Navigates first, so the target page is last in the stack when
-                    // RemovePagesToMain keeps only the first and last pages.
-                    ApplicationBase.NavigationController.NavitageTo(_nextPage);
-                    RemovePagesToMain();
-                };
             Tommy.Wave();
 
             // The voice intro plays once per page instance and never when the garage is full.

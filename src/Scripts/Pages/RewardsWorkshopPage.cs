@@ -130,9 +130,7 @@ namespace Assets.Scripts.Pages {
                 Reward.DrawReward(currentReward, false, (-1).ToString());
             }
 
-            // Calls the base "From" completion handler even though this override is the "To"
-            // handler.
-            base.OnNavigatedFromCompleted();
+            base.OnNavigatedToCompleted();
         }
 
         public override void OnNavigatedFrom() {

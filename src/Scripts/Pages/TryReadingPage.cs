@@ -4,14 +4,11 @@ using System.Linq;
 using Assets.Classes.Models.TryReading;
 using Assets.CyneTec.Unity3D;
 using Assets.CyneTec.Unity3D.Animations;
-using Assets.CyneTec.Unity3D.Extensions;
 using Assets.CyneTec.Unity3D.HandHint.Tap;
-using Assets.CyneTec.Unity3D.MediaPlayer;
 using Assets.CyneTec.Unity3D.NativePlugins;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
 using Assets.CyneTec.Unity3D.Timer;
 using Assets.Models;
-using Assets.Scripts.Core;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Rocket;
 using Assets.Scripts.Models.TryReading;
@@ -25,7 +22,7 @@ namespace Assets.Scripts.Pages
 /// </summary>
 public class TryReadingPage : RewardablePageBase {
   public HeadsLayout HeadsLayout;
-  public HelmetsLayout HelmetsLayout;
+  public Assets.Scripts.Models.TryReading.HelmetsLayout HelmetsLayout;
   public TapHandHint TapHandHint;
 
   private RepeatHint _repeatCornerHint;

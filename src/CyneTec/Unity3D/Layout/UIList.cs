@@ -93,7 +93,7 @@ namespace Assets.CyneTec.Unity3D.Layout
 		public void OnReposition ()
 		{
 			// Not started yet in Play mode: defer until Start()
-			if (Application.isPlaying && !mStarted)
+			if (UnityEngine.Application.isPlaying && !mStarted)
 			{
 				Reposition = true;
 				return;

@@ -93,7 +93,7 @@ namespace Assets.CyneTec.Unity3D.NativePlugins
             {
                 // The Java method returns a signed int; a negative value would wrap to a very
                 // large uint in the cast.
-                return (uint)_currentActivity.Call<int>("getNumberOfInstalledApps", appIds.ToArray());
+                return (uint)_currentActivity.Call<int>("getNumberOfInstalledApps", new object[] { appIds.ToArray() });
             }
 
             return 0;

@@ -25,10 +25,12 @@ namespace Assets.CyneTec.Unity3D.NativePlugins
 
         bool IsActivatedByPromoCode();
         void ShowPromoCodeActivationDialog();
+        // buy full version in store
         void BuyFullVersion();
 
         /// <summary>
-        /// Get how many apps with same build are installed.
+        /// Get how many apps with same build are installed. Returns how many of the given ids are
+        /// installed, so an empty list gives zero.
         /// </summary>
         uint CountInstalledApps(IEnumerable<string> appIds);
         bool IsAppInstalled(string appId);

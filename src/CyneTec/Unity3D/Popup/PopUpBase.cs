@@ -1,4 +1,5 @@
 using Assets.CyneTec.Unity3D.Animations;
+using EasingFunction = Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using UnityEngine;
 
 namespace Assets.CyneTec.Unity3D.Popup

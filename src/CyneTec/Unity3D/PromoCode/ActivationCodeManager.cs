@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.Application.Options;
 using UnityEngine;
 
 namespace Assets.CyneTec.Unity3D.PromoCode
@@ -22,6 +21,15 @@ namespace Assets.CyneTec.Unity3D.PromoCode
 
         public ActivationCodeManager(string pathToJson)
         {
+            // The codes file is a text asset under Resources, e.g. "promo_codes.json" loads
+            // "promo_codes": an object of hash keys and expiry dates. None is shipped, so without it
+            // every code is refused.
+            var jsonAsset = Resources.Load<TextAsset>(System.IO.Path.ChangeExtension(pathToJson, null));
+            if (jsonAsset == null) return;
+            foreach (var pair in Boomlagoon.JSON.JSONObject.Parse(jsonAsset.text))
+            {
+                _activationCodes.Add(pair.Key, System.DateTime.Parse(pair.Value.Str, System.Globalization.CultureInfo.InvariantCulture));
+            }
         }
 
         public ActivationResult TryActivate(string code)

@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.NativePlugins;
-using Assets.CyneTec.Unity3D.Other;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.Popup;
 

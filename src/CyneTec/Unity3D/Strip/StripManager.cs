@@ -417,7 +417,7 @@ namespace Assets.CyneTec.Unity3D.Strip
         /// </summary>
         private static bool NoActualTouches
         {
-            get { return Input.touchCount <= 0 && !Input.GetMouseButton(0); }
+            get { return UnityEngine.Input.touchCount <= 0 && !UnityEngine.Input.GetMouseButton(0); }
         }
 
         private void ScrollIfNeed(object sender, StripItem.DragEventArgs eventArgs)

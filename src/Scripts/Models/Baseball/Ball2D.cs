@@ -1,6 +1,5 @@
 using System;
 using Assets.CyneTec.Unity3D.Animations;
-using Assets.Scripts.Application;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.Baseball

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.StandardClassesExtended;
-using Assets.Scripts.Common.Managers;
 
 namespace Assets.Scripts.Models.Baseball
 {

@@ -1,6 +1,5 @@
 using System;
 using Assets.CyneTec.Unity3D.Animations;
-using Assets.Scripts.Application;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.Baseball
@@ -74,7 +73,7 @@ namespace Assets.Scripts.Models.Baseball
             }
         }
 
-        public void BeatBall(Ball2D ball, bool fallDown)
+        public void BeatBall(Ball2D ball, bool fallDown = false)
         {
             AnimateHit();
 

@@ -2,8 +2,6 @@ using System;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.HandHint.Tap;
 using Assets.CyneTec.Unity3D.ResourcesHelpers;
-using Assets.Scripts.Common;
-using Assets.Scripts.Common.InputHandler;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.LearnToBlend
@@ -112,7 +110,7 @@ namespace Assets.Scripts.Models.LearnToBlend
 
         public void FlyToCenter()
         {
-            Application.MediaPlayer.PlaySoundEffect(FlyingSound, isLooped: true);
+            Application.MediaPlayer.PlaySoundEffect(FlyingSound, true, isLooped: true);
 
             // Simple cleanup memory
             if (AnswerTexture.mainTexture != null)

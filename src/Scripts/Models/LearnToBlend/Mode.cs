@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Application;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.LearnToBlend

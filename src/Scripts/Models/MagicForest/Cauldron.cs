@@ -1,8 +1,6 @@
 using System;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Timer;
-using Assets.CyneTec.Unity3D.UIHelpers;
-using Assets.Scripts.Managers;
 using UnityEngine;
 using TimeSpan = System.TimeSpan;
 

@@ -26,7 +26,7 @@ namespace Assets.Scripts.Models.MagicForest
         public AudioClip PouringSound;
         private PotStates _currentState;
         private static bool _enableTouches;
-        private Scaler _scaler;
+        private SmartScaler _scaler;
         private short _labelFontSize;
         public string Word { get; private set; }
         private Animator _animator;
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Models.MagicForest
             Word = null;
             _animator = GetComponent<Animator>();
             _usualDepth = GetComponentInChildren<UISprite>().depth;
-            _scaler = GetComponentInParent<Scaler>();
+            _scaler = GetComponentInParent<SmartScaler>();
         }
 
         /// <summary>
@@ -392,8 +392,8 @@ namespace Assets.Scripts.Models.MagicForest
             {
                 EnableTouches = true;
                 _handHint.Init(from, to,
-                    TimeSpan.FromSeconds(4), transform, enableAutoUnpress: false,
-                    handMoveDelay: TimeSpan.Zero);
+                    TimeSpan.FromSeconds(4), transform, needMoveBack: false,
+                    movingBackTime: TimeSpan.Zero);
                 _handHint.Unpressed = () => ReturnToInitPositionImmediately(null);
                 _handHint.Play();
             };

@@ -99,7 +99,7 @@ namespace Assets.Scripts.Models.MagicForest
 
         private void UpdateFontSize()
         {
-            var scale = 1.5f * GetComponentInParent<Scaler>().transform.localScale.x;
+            var scale = 1.5f * GetComponentInParent<SmartScaler>().transform.localScale.x;
             var size = (int)(125 * scale);
             LetterLabel.fontSize = size;
             LetterLabel.transform.localScale = Vector3.one / scale;
@@ -170,8 +170,8 @@ namespace Assets.Scripts.Models.MagicForest
             var to = destinationOfHand.transform.position;
             _hintHand.Init(from, to,
                 TimeSpan.FromSeconds(2.7d), LetterLabel.transform,
-                enableAutoUnpress: false,
-                handMoveDelay: TimeSpan.Zero);
+                needMoveBack: false,
+                movingBackTime: TimeSpan.Zero);
             _hintHand.Unpressed = AnimateLetterToInitPosition;
         }
         public void StopHandHint()

@@ -19,7 +19,7 @@ namespace Assets.Scripts.Models.Rewards
                 {
                     {typeof (LearnToBlendPage), new List<string> {1.ToString(), 2.ToString()}},
                     {typeof (TryReadingPage), new List<string> {3.ToString(), 4.ToString()}},
-                    {typeof (MakeWordsPage), new List<string> {5.ToString(), 6.ToString()}}
+                    {typeof (Assets.Scripts.Pages.MakeWordsPage), new List<string> {5.ToString(), 6.ToString()}}
                 };
 
         private static readonly Dictionary<Type, List<string>> RewardPieceAndActivityRelations =
@@ -27,7 +27,7 @@ namespace Assets.Scripts.Models.Rewards
                 {
                     {typeof (LearnToBlendPage), new List<string> {1.ToString()}},
                     {typeof (TryReadingPage), new List<string> {2.ToString()}},
-                    {typeof (MakeWordsPage), new List<string> {3.ToString()}},
+                    {typeof (Assets.Scripts.Pages.MakeWordsPage), new List<string> {3.ToString()}},
                     {typeof (BaseballPage), new List<string> {4.ToString()}},
                     {typeof (MagicForestPage), new List<string> {5.ToString()}},
                     {typeof (RocketPage), new List<string> {6.ToString()}}

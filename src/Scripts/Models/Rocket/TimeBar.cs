@@ -1,7 +1,7 @@
 using System;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Animations.EasingFunction;
-using Assets.Scripts.Models.MakeWords;
+using Assets.Pages;
 using UnityEngine;
 
 namespace Assets.Scripts.Models.Rocket

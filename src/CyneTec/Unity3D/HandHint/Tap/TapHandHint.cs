@@ -16,6 +16,14 @@ namespace Assets.CyneTec.Unity3D.HandHint.Tap
         private GameObject _targetObject;
         private Storyboard _moveStoryboard;
 
+        /// <summary>
+        /// Keeps the moving time set in the inspector, in world positions.
+        /// </summary>
+        public void Init(Vector2 from, Vector2 to)
+        {
+            Init(from, to, TimeSpan.FromSeconds(MovingTimeSeconds));
+        }
+
         public void Init(Vector2 from, Vector2 to, TimeSpan movingTime, bool isLocalPosition = false)
         {
             Init(from, isLocalPosition);

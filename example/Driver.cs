@@ -1,0 +1,133 @@
+// Runs the commands of the start: show, tap, hold, drag, drop, key, wait, quit.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using Assets.CyneTec.Unity3D.Application;
+using UnityEngine;
+
+namespace Example
+{
+    public class Driver
+    {
+        private readonly GameObject _scene;
+
+        public Driver(GameObject scene)
+        {
+            _scene = scene;
+        }
+
+        /// <summary>Runs one command line; false once the line is "quit".</summary>
+        public bool Execute(string line)
+        {
+            var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                return true;
+            }
+
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "show":
+                    Host.Log(Show());
+                    return true;
+                case "wait":
+                    Host.Run(Number(words[1]));
+                    return true;
+                case "tap":
+                    if (words.Length == 3)
+                    {
+                        // A click at screen coordinates, as the mouse gives it in the editor.
+                        Input.SetMouse(new Vector3(Number(words[1]), Number(words[2])), true);
+                        Host.Step();
+                        Input.SetMouse(new Vector3(Number(words[1]), Number(words[2])), false);
+                    }
+                    else
+                    {
+                        UICamera.Tap(Find(words[1]));
+                    }
+                    break;
+                case "hold":
+                    UICamera.Hold(Find(words[1]), Number(words[2]));
+                    break;
+                case "key":
+                    Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), true);
+                    break;
+                case "drag":
+                    UICamera.Drag(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));
+                    break;
+                case "drop":
+                    UICamera.Drop(Find(words[1]), Find(words[3]));
+                    break;
+                default:
+                    Host.Log("unknown command: " + line);
+                    return true;
+            }
+
+            Host.Step();
+            return true;
+        }
+
+        /// <summary>The object at a hierarchy path such as "Scene/MainMenuPage/PlayButton".</summary>
+        public GameObject Find(string path)
+        {
+            var names = path.Split('/');
+            Transform found = names[0] == _scene.name ? _scene.transform : null;
+            for (int i = 1; found != null && i < names.Length; i++)
+            {
+                found = found.Find(names[i]);
+            }
+            if (found == null)
+            {
+                throw new ArgumentException("no object at " + path);
+            }
+            return found.gameObject;
+        }
+
+        /// <summary>The page stack and the active page's visible objects.</summary>
+        public string Show()
+        {
+            var text = new StringBuilder();
+            var pages = NavigationController.Pages;
+            text.AppendLine("pages: " + string.Join(" > ", pages.Select(p => p == null ? "-" : p.name)));
+            var active = NavigationController.Pages.Count > 0 ? NavigationController.Pages[NavigationController.CurrentPageIndex] : null;
+            if (active != null)
+            {
+                Describe(active.transform, Path(active.transform), text);
+            }
+            return text.ToString().TrimEnd();
+        }
+
+        private static void Describe(Transform t, string path, StringBuilder text)
+        {
+            if (!t.gameObject.activeInHierarchy)
+            {
+                return;
+            }
+            var line = new StringBuilder(path);
+            var label = t.GetComponent<UILabel>();
+            if (label != null) line.Append(" label=\"" + label.text + "\"");
+            var sprite = t.GetComponent<UISprite>();
+            if (sprite != null) line.Append(" sprite=" + sprite.spriteName);
+            var texture = t.GetComponent<UITexture>();
+            if (texture != null && texture.mainTexture != null) line.Append(" texture=" + texture.mainTexture.name);
+            text.AppendLine(line.ToString());
+            foreach (Transform child in t)
+            {
+                Describe(child, path + "/" + child.name, text);
+            }
+        }
+
+        public static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+
+        private static float Number(string word)
+        {
+            return float.Parse(word, CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for Unity's TextAlignment.
+namespace UnityEngine
+{
+	public enum TextAlignment { Left, Center, Right }
+}

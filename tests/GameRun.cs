@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// One run of the game as the example starts it: a fresh engine, options in a file of the test's own,
+    /// the scene built by the example's code, and the log kept for the assertions.
+    /// </summary>
+    public sealed class GameRun : IDisposable
+    {
+        public readonly List<string> Log = new List<string>();
+        public readonly string PrefsFile;
+        public Driver Driver;
+
+        public GameRun(string prefsFile = null)
+        {
+            PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N") + ".json");
+            Start();
+        }
+
+        /// <summary>Starts the game (again), keeping the options file.</summary>
+        public void Start()
+        {
+            Host.Reset();
+            PlayerPrefs.FilePath = PrefsFile;
+            Host.Log = Log.Add;
+            Driver = new Driver(Scene.Build());
+        }
+
+        public void Do(params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                Driver.Execute(command);
+            }
+        }
+
+        public GameObject Find(string path)
+        {
+            return Driver.Find(path);
+        }
+
+        public bool Logged(string text)
+        {
+            return Log.Any(line => line.Contains(text));
+        }
+
+        public void Dispose()
+        {
+            Host.Reset();
+            File.Delete(PrefsFile);
+        }
+    }
+}
