@@ -26,6 +26,19 @@ namespace Example
                 return true;
             }
 
+            try
+            {
+                return Run(words, line);
+            }
+            catch (ArgumentException e)
+            {
+                Host.Log(e.Message);
+                return true;
+            }
+        }
+
+        private bool Run(string[] words, string line)
+        {
             switch (words[0])
             {
                 case "quit":
@@ -37,7 +50,7 @@ namespace Example
                     Host.Run(Number(words[1]));
                     return true;
                 case "tap":
-                    if (words.Length == 3)
+                    if (words.Length == 3 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _))
                     {
                         // A click at screen coordinates, as the mouse gives it in the editor.
                         Input.SetMouse(new Vector3(Number(words[1]), Number(words[2])), true);
@@ -46,14 +59,18 @@ namespace Example
                     }
                     else
                     {
-                        UICamera.Tap(Find(words[1]));
+                        // Names that the game gives may hold spaces ("Item 3"): the path is the rest of the line.
+                        UICamera.Tap(Find(string.Join(" ", words, 1, words.Length - 1)));
                     }
                     break;
                 case "hold":
                     UICamera.Hold(Find(words[1]), Number(words[2]));
                     break;
                 case "key":
-                    Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]), true);
+                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
+                    Input.SetKey(key, true);
+                    Host.Step();
+                    Input.SetKey(key, false);
                     break;
                 case "drag":
                     UICamera.Drag(Find(words[1]), new Vector2(Number(words[2]), Number(words[3])));
@@ -77,7 +94,7 @@ namespace Example
             Transform found = names[0] == _scene.name ? _scene.transform : null;
             for (int i = 1; found != null && i < names.Length; i++)
             {
-                found = found.Find(names[i]);
+                found = Step(found, names[i]);
             }
             if (found == null)
             {
@@ -116,13 +133,36 @@ namespace Example
             text.AppendLine(line.ToString());
             foreach (Transform child in t)
             {
-                Describe(child, path + "/" + child.name, text);
+                Describe(child, path + "/" + Step(child), text);
             }
         }
 
         public static string Path(Transform t)
         {
-            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+            return t.parent == null ? t.name : Path(t.parent) + "/" + Step(t);
+        }
+
+        /// <summary>The object's name in a path; the n-th of siblings with the same name (n from 2) is "Name#n".</summary>
+        public static string Step(Transform t)
+        {
+            int n = 1;
+            foreach (Transform sibling in t.parent)
+            {
+                if (sibling == t) break;
+                if (sibling.name == t.name) n++;
+            }
+            return n == 1 ? t.name : t.name + "#" + n;
+        }
+
+        private static Transform Step(Transform parent, string step)
+        {
+            int hash = step.LastIndexOf('#'), n;
+            if (hash < 0 || !int.TryParse(step.Substring(hash + 1), out n)) return parent.Find(step);
+            foreach (Transform child in parent)
+            {
+                if (child.name == step.Substring(0, hash) && --n == 0) return child;
+            }
+            return null;
         }
 
         private static float Number(string word)

@@ -52,7 +52,7 @@ namespace Example
         {
             Prefabs.Clear();
             Counts.Clear();
-            var camera = Child(root, "Camera");
+            var camera = root.transform.Find("Camera").gameObject;
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
             camera.AddComponent<UICamera>();
@@ -110,9 +110,12 @@ namespace Example
             gameMenu.GarageButton.AddComponent<UISprite>().spriteName = "garage";
             gameMenu.GarageButton.AddComponent<UIButtonNavigateTo>().TargetPanel = garage.gameObject;
             gameMenu.GarageButton.SetActive(false);
-            gameMenu.TapHandHint = Child(gameMenu.gameObject, "TapHandHint").AddComponent<TapHandHint>();
+            // The hand hint moves its parent, so the hand sits in a holder of its own.
+            gameMenu.TapHandHint = Child(Child(gameMenu.gameObject, "TapHandHint"), "Hand").AddComponent<TapHandHint>();
+            gameMenu.TapHandHint.gameObject.AddComponent<UISprite>().spriteName = "hand";
             gameMenu.TapHandHint.gameObject.AddComponent<Animator>();
 
+            BuildMenus(root);
             BuildRewards(root);
             BuildLearnToBlend(root);
             BuildTryReading(root);
@@ -155,6 +158,7 @@ namespace Example
                     page.HomeButton.gameObject.AddComponent<UIButtonGoBack>();
                 }
             }
+            ArrangeMenus(root);
             ArrangeRewards(root);
             ArrangeLearnToBlend(root);
             ArrangeTryReading(root);
@@ -166,6 +170,8 @@ namespace Example
             root.transform.localScale = Vector3.one * (2f / Screen.height);
         }
 
+        static partial void BuildMenus(GameObject root);
+        static partial void ArrangeMenus(GameObject root);
         static partial void BuildRewards(GameObject root);
         static partial void ArrangeRewards(GameObject root);
         static partial void BuildLearnToBlend(GameObject root);

@@ -19,12 +19,19 @@ namespace Example
 
         private static readonly List<PageBase> Pages = new List<PageBase>();
 
+        /// <summary>Inspector fields that the scene leaves unset, as their code has a default for them ("Type.Field").</summary>
+        private static readonly HashSet<string> Unset = new HashSet<string> { "UIButtonLockable.ChildLockParentPanel" };
+
         /// <summary>Builds the scene under an object named "Scene", wakes it and runs its first frame.</summary>
         public static GameObject Build()
         {
             Pages.Clear();
+            // The game runs as in the editor's play mode, with the Android bridge standing in for the device.
+            UnityEngine.Application.platform = RuntimePlatform.WindowsEditor;
             var root = new GameObject("Scene");
             root.SetActive(false);
+            // As under NGUI's UI root, the camera is the root's first child (StripManager looks for it there).
+            Child(root, "Camera");
             var application = Child(root, "Application").AddComponent<Assets.Scripts.Application>();
             BuildPages(root, application);
             foreach (var component in root.GetComponentsInChildren<Component>(true).ToList())
@@ -66,7 +73,8 @@ namespace Example
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.GetCustomAttribute<HideInInspector>() != null)
+                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null || field.GetCustomAttribute<HideInInspector>() != null
+                        || Unset.Contains(type.Name + "." + field.Name))
                     {
                         continue;
                     }

@@ -44,6 +44,9 @@ public class MakeWordsPage : RewardablePageBase
   protected override void Awake()
   {
     _cubesManager = new CubesManager(Cube3DPrefab);
+    // Sets _currentTaskIndex to -1, so the GoToNextTask in OnNavigatedTo lands on task 0. Done here,
+    // as Start runs only after the first OnNavigatedTo.
+    InitGameData();
     base.Awake();
   }
 
@@ -59,8 +62,6 @@ public class MakeWordsPage : RewardablePageBase
     
     // Init variables
     _currentShowingTexture = ThingPicture;
-    // Sets _currentTaskIndex to -1, so the GoToNextTask in OnNavigatedTo lands on task 0.
-    InitGameData();
 
     base.Start();
   }

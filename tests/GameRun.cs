@@ -30,6 +30,10 @@ namespace Game.Tests
         public void Start()
         {
             Host.Reset();
+            // A new start is a new process: the rewards are read again from the options.
+            typeof(Assets.Scripts.Models.Rewards.RewardsDataManager)
+                .GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .SetValue(null, null);
             PlayerPrefs.FilePath = PrefsFile;
             Host.Log = Log.Add;
             Driver = new Driver(Scene.Build());

@@ -93,7 +93,11 @@ namespace UnityEngine
 				return copy;
 			}
 			if (value.GetType().IsValueType && value.GetType().Namespace == "UnityEngine") return value;
-			var result = value.GetType().IsValueType ? value : Activator.CreateInstance(value.GetType(), true);
+			// A serialized class without a parameterless constructor is made without one, its fields then copied.
+			var result = value.GetType().IsValueType ? value
+				: value.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(value.GetType(), true)
+					: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(value.GetType());
 			CopyFields(value, result, value.GetType(), map, depth + 1);
 			return result;
 		}

@@ -355,9 +355,9 @@ namespace Assets.Scripts.Pages
                     {
                         _currentVoiceIndex = 0;
                     }
+                    ShowNextRound();
                     PlayShortIntro();
                     TurnRocks(false);
-                    ShowNextRound();
                 });
             };
 

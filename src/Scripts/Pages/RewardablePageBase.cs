@@ -36,9 +36,9 @@ namespace Assets.Scripts.Pages
         public void WinReward()
         {
             TryGiveRewardPiece();
-            NeedToShowAttachPiece = false;
-            // "-1" means this activity has no uninstalled piece left for the current reward.
-            if (_pieceId != "-1")
+            // "-1" means this activity has no uninstalled piece left for the current reward; after a
+            // finished cycle TryGiveRewardPiece has given the piece already.
+            if (_pieceId != "-1" && !NeedToShowAttachPiece)
             {
                 GiveRewardPiece();
                 NeedToShowAttachPiece = true;

@@ -93,6 +93,20 @@ namespace Assets.Scripts.Pages
             _goToRoomHintTimer.StopOnDisable = false;
             _goToRoomHintTimer.DestroyOnDisable = false;
             _goToRoomHintTimer.Interval = TimeSpan.FromSeconds(2);
+            // One handler for every visit: the hint points away from the room the timer was begun in.
+            _goToRoomHintTimer.Tick += (sender, args) =>
+            {
+                if (_currentRoom == Room.Garage)
+                {
+                    _goToBackyardHintPlayed = true;
+                    PlayGoToBackyardHint();
+                }
+                else
+                {
+                    _goToGarageHintPlayed = true;
+                    PlayGoToGarageHint();
+                }
+            };
 
             PointerManipulationReporter.Manipulated += OnManipulateReport;
 
@@ -337,20 +351,10 @@ namespace Assets.Scripts.Pages
             // once per page instance.
             if (_currentRoom == Room.Garage && !_goToBackyardHintPlayed && !IsBackjardEmpty)
             {
-                _goToRoomHintTimer.Tick += (sender, args) =>
-                {
-                    _goToBackyardHintPlayed = true;
-                    PlayGoToBackyardHint();
-                };
                 _goToRoomHintTimer.Begin();
             }
             if (_currentRoom == Room.Backyard && !_goToGarageHintPlayed && !IsGarageEmpty)
             {
-                _goToRoomHintTimer.Tick += (sender, args) =>
-                {
-                    _goToGarageHintPlayed = true;
-                    PlayGoToGarageHint();
-                };
                 _goToRoomHintTimer.Begin();
             }
         }

@@ -40,6 +40,13 @@ public class TryReadingPage : RewardablePageBase {
 
   protected override void Awake () {
     _hintTapLetterTimer = gameObject.AddComponent<DispatcherTimer>();
+    // The tap-letter hint's handler is added once, so each start plays the hint once.
+    _hintTapLetterTimer.Tick += (sender, args) => 
+                                  {
+                                    TapHandHint.Init(HeadsLayout.Letters[0].transform.position + new Vector3(0.2f, -0.2f), HeadsLayout.Letters[0].transform.position, TimeSpan.FromSeconds(1) , false);
+                                    TapHandHint.Play();
+                                    Application.MediaPlayer.PlaySound("act2/act2_hintTapLetters");
+                                  };
     _tasksAnimals = new List<SkateAnimal>(ListWords.Animals);
     _tasksCount = _tasksAnimals.Count;
     GetPassedLevelsCount = () => Application.AppOptions.TryReading_PassedLevelsCountToReward;
@@ -244,14 +251,6 @@ public class TryReadingPage : RewardablePageBase {
 
   private void StartTapLetterHint(TimeSpan delay) {
     _hintTapLetterTimer.Interval = delay;
-    // Each call adds another Tick handler to the shared timer, so a later start would play the
-    // hint once per handler added.
-    _hintTapLetterTimer.Tick += (sender, args) => 
-                                  {
-                                    TapHandHint.Init(HeadsLayout.Letters[0].transform.position + new Vector3(0.2f, -0.2f), HeadsLayout.Letters[0].transform.position, TimeSpan.FromSeconds(1) , false);
-                                    TapHandHint.Play();
-                                    Application.MediaPlayer.PlaySound("act2/act2_hintTapLetters");
-                                  };
     _hintTapLetterTimer.Begin();
   }
 

@@ -166,11 +166,11 @@ namespace Assets.CyneTec.Unity3D.Application
         {
             PromoNotifyManager = new PromoNotifyManager();
             if (!IsFullVersion)
-                PromoNotifyManager.Add(new CheckForFullHelper { Priority = 5 });
+                PromoNotifyManager.Add(new CheckForFullHelper { Priority = 3 });
             if (RateUsPrefab != null)
-                PromoNotifyManager.Add(new RateThisAppHelper { Priority = 4 });
+                PromoNotifyManager.Add(new RateThisAppHelper { Priority = 5 });
             if (CreditPopupPrefab != null)
-                PromoNotifyManager.Add(new CreditPopupHelper { Priority = 3 });
+                PromoNotifyManager.Add(new CreditPopupHelper { Priority = 4 });
             PromoNotifyManager.Add(new SubscriptionHelper { Priority = 2 });
             if (!Options.IsActivated)
                 PromoNotifyManager.Add(new ActivationHelper { Priority = 1 });
