@@ -1,6 +1,7 @@
 // The learn-to-blend page's scene part: Tommy on his bridge, three letters, three mode buttons, the
 // airplane with the word's picture and the next-word button, as the inspector sets them.
 using System.Reflection;
+using Assets.CyneTec.Unity3D.HandHint.Tap;
 using Assets.Scripts.Models.LearnToBlend;
 using Assets.Scripts.Pages;
 using UnityEngine;
@@ -21,9 +22,12 @@ namespace Example
             turtle.AddComponent<BoxCollider>();
             page.Turtle = turtle.AddComponent<Turtle>();
             var airplane = Child(page.gameObject, "Airplane");
-            airplane.AddComponent<UITexture>();
+            airplane.AddComponent<UISprite>().spriteName = "airplane";
             airplane.AddComponent<BoxCollider>();
             page.Airplane = airplane.AddComponent<Airplane>();
+            // A hand hint moves its parent, so each hand sits in a holder of its own.
+            page.HandHint = Hand(page.gameObject, "HandHint");
+            page.Airplane.TapHandHint = Hand(airplane, "TapHandHint");
             page.NextTaskButton = Child(page.gameObject, "NextTaskButton");
             page.NextTaskButton.AddComponent<UISprite>().spriteName = "button_next";
             page.NextTaskButton.AddComponent<BoxCollider>();
@@ -56,20 +60,31 @@ namespace Example
             for (int i = 0; i < page.ModeButtons.Length; i++)
             {
                 page.ModeButtons[i].ModeType = modes[i];
-                page.ModeButtons[i].transform.localPosition = new Vector3(-150 + 150 * i, -400);
+                page.ModeButtons[i].transform.localPosition = new Vector3(-150 + 150 * i, -320);
                 page.ModeButtons[i].Widget.GetComponent<UISprite>().spriteName = "mode_" + modes[i].ToString().ToLowerInvariant();
                 page.ModeButtons[i].WhiteSprite.SetActive(false);
                 UIEventListener.Get(page.ModeButtons[i].gameObject).onClick = handlers[i];
             }
             UIEventListener.Get(page.NextTaskButton).onClick = go => page.NextTask();
 
-            // The hand hints move on when their appear clip ends and are free again after the tap clip.
+            // The page gives the hands their positions, so they follow no objects of their own.
             foreach (var hand in new[] { page.HandHint, page.Airplane.TapHandHint })
             {
-                hand.GetComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "hand" }
-                    .On("hand_Appears", "Appeared", 0.3f)
-                    .On("hand_Taps", "Finished", 0.7f);
+                Object.Destroy(hand.InitObject);
+                Object.Destroy(hand.TargetObject);
+                hand.InitObject = hand.TargetObject = null;
             }
+        }
+
+        /// <summary>A hand in its holder; it moves on when its appear clip ends and is free again after the tap clip.</summary>
+        private static TapHandHint Hand(GameObject parent, string name)
+        {
+            var hand = Child(Child(parent, name), "Hand");
+            hand.AddComponent<UISprite>().spriteName = "hand";
+            hand.AddComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "hand" }
+                .On("hand_Appears", "Appeared", 0.3f)
+                .On("hand_Taps", "Finished", 0.7f);
+            return hand.AddComponent<TapHandHint>();
         }
     }
 }

@@ -50,14 +50,14 @@ namespace Game.Tests
             using var run = new GameRun();
             Enter(run);
             var page = Scene.Get<LearnToBlendPage>();
-            Assert.True(run.Logged("sound: phrase1") && run.Logged("sound: phrase19"));
+            Assert.True(Sound(run, "phrase1") >= 0 && Sound(run, "phrase19") >= 0);
             Assert.True(Hittable(run, "ModeButtons0"));
             Assert.False(Hittable(run, "ModeButtons1") || Hittable(run, "ModeButtons2"));
 
             // Tommy before the cane is chosen: refused, the hand points at the cane and the voice asks for it.
             run.Do("tap " + P + "Turtle", "wait 1");
             Assert.True(run.Logged("hint_tapOnWalkingStick"));
-            Assert.True(page.HandHint.IsAnimating);
+            Assert.True(run.Find(P + "ModeButtons0").transform.position == page.HandHint.transform.parent.position);
             Assert.False(run.Logged("WalkWithoutShoesSound"));
 
             run.Do("tap " + P + "ModeButtons0", "tap " + P + "Turtle", "wait 7", "tap " + P + "Turtle", "wait 1");
@@ -120,6 +120,8 @@ namespace Game.Tests
 
             run.Do("tap " + P + "Airplane", "wait 4");
             Assert.True(run.Logged("navigate: LearnToBlendPage -> RewardsWorkshopPage"));
+            // The rewards' store outlives the run: leave it as a fresh start finds it.
+            rewards.ResetAllRewards();
         }
 
         [Fact]

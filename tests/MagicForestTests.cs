@@ -178,7 +178,8 @@ namespace Game.Tests
         [Fact]
         public void DebugContoursDrawTheEllipseAndTheAngleLines()
         {
-            using var run = Open();
+            using var run = new GameRun();
+            ApplicationBase.NavigationController.NavitageTo(Forest);
             Forest.PouringRegion.ShowDebugContours = true;
             run.Do("wait 0.1");
             var ellipse = run.Find(Page + "PouringRegion/Ellipse").GetComponent<Ellipse>();

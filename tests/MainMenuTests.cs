@@ -135,8 +135,15 @@ namespace Game.Tests
             run.Do("key Escape");
             Assert.Equal("MainMenuPage", Active());
 
-            run.Do("tap " + Menu + "PlayButton", "tap Scene/RewardsGaragePage/HomeButton");
+            run.Do("tap " + Menu + "PlayButton", "key Escape");
             Assert.Equal("MainMenuPage", Active());
+
+            // An activity's home button goes back to the menu below it.
+            ApplicationBase.NavigationController.NavitageTo(Scene.Get<GameMenuPage>());
+            ApplicationBase.NavigationController.NavitageTo(Scene.Get<TryReadingPage>());
+            run.Do("wait 0.1", "tap Scene/TryReadingPage/HomeButton");
+            Assert.Equal("GameMenuPage", Active());
+            ApplicationBase.NavigationController.GoBack();
 
             ApplicationBase.NavigationController.NavitageTo(Scene.Get<GameMenuPage>());
             run.Do("tap Scene/GameMenuPage/HomeButton");

@@ -177,7 +177,10 @@ namespace Game.Tests
             Open(run);
             foreach (var (dx, angle) in new[] { (-150, 0), (-170, 90), (300, 0), (170, 270) })
             {
-                run.Do("drag " + Cube(0) + " " + dx + " 0", "wait 0.5");
+                run.Do("wait 0.5", "drag " + Cube(0) + " " + dx + " 0", "wait 0.5");
+                Assert.Equal(angle, Cube3D(run, 0).AngleY, 1);
+                // A tap snaps a settled cube again, and it stays on its face.
+                run.Do("tap " + Cube(0));
                 Assert.Equal(angle, Cube3D(run, 0).AngleY, 1);
             }
         }

@@ -137,6 +137,7 @@ namespace Game.Tests
                 Assemble(run);
                 run.Do("wait 1");
                 var stars = Page.ProgressBar.GetComponentsInChildren<ProgressStar>();
+                Assert.NotEmpty(stars);
                 Assert.All(stars, s => Assert.True(s.Foreground.gameObject.activeSelf));
                 Assert.True(run.Logged("sound: LaunchSound"));
                 run.Do("wait 5");
@@ -204,7 +205,7 @@ namespace Game.Tests
             AttachAll(run);
             var parts = Page.Rocket.Parts.OrderBy(p => p.SequenceId).ToArray();
             var home = parts[1].transform.localPosition;
-            Drop(run, parts[1], Page.Rocket.PlacesParts[1]);
+            Drop(run, parts[1], Page.Rocket.PlacesParts[0]);
             Drop(run, parts[0], Page.Rocket.PlacesParts[1]);
             Assert.All(parts, p => Assert.Equal(RocketPartStatus.ReadyToDrag, p.Status));
             Assert.Equal(home, parts[1].transform.localPosition);

@@ -241,7 +241,7 @@ namespace Assets.Pages
             }
 
             int toAngleY = _facesAnglesMap[faceName];
-            int fromAngleY = (int)(AngleY);
+            int fromAngleY = Mathf.RoundToInt(AngleY);
             // The same wrap applies to Y so the short way round is taken. Going from 350 to
             // frontFace, the target becomes 360, which is a 10° turn.
             int diffAngleY = toAngleY - fromAngleY;

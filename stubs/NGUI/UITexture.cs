@@ -11,11 +11,4 @@ public class UITexture : UIWidget
 		width = tex.width;
 		height = tex.height;
 	}
-
-	/// <summary>Sizes the widget to the given dimensions in pixels.</summary>
-	public void SetScale(Vector2 size)
-	{
-		width = Mathf.RoundToInt(size.x);
-		height = Mathf.RoundToInt(size.y);
-	}
 }

@@ -15,6 +15,7 @@ namespace Assets.CyneTec.Unity3D.Animations
 
         public override void InitAnimation()
         {
+            base.InitAnimation();
             // Deltas are kept per component and recomputed on every reversal, since From and To
             // swap.
             _dx = To.x - From.x;

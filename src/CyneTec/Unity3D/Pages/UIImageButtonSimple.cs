@@ -33,10 +33,15 @@ namespace Assets.CyneTec.Unity3D.Pages
 			else
 			{
 				Atlas = TargetUiSprite.atlas;
-				// An empty NormalSpriteName keeps the sprite already set in the scene.
+				// An empty NormalSpriteName keeps the sprite already set in the scene, and a release
+				// puts that sprite back.
 				if (!string.IsNullOrEmpty(NormalSpriteName))
 				{
 					TargetUiSprite.spriteName = NormalSpriteName;
+				}
+				else
+				{
+					NormalSpriteName = TargetUiSprite.spriteName;
 				}
 			}
 		}

@@ -46,7 +46,11 @@ namespace Assets.CyneTec.Unity3D.Popup
         public float TitleFontSize
         {
             get { return _titleFontSize;}
-            set { _titleFontSize = value;}
+            set
+            {
+                _titleFontSize = value;
+                CalculateAndSetFontSizes();
+            }
         }
 
         /// <summary>

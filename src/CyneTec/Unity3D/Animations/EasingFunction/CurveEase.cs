@@ -1,7 +1,7 @@
 using Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using UnityEngine;
 
-namespace CyneTec.Unity3D.Animations.EasingFunction
+namespace Assets.CyneTec.Unity3D.Animations.EasingFunction
 {
     public class CurveEase : EasingFunctionBase
     {

@@ -37,7 +37,8 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
             _startPoint = StartPoint;
             _angleLeft = AngleLeft;
             _angleRight = AngleRight;
-            _showDebugLines = ShowDebugContours;
+            // The flag is kept opposite, so the first Update works out the lines from these values.
+            _showDebugLines = !ShowDebugContours;
         }
 
         // Update is called once per frame
