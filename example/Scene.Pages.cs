@@ -137,7 +137,7 @@ namespace Example
             }
             foreach (var cheat in root.GetComponentsInChildren<Transform>(true))
             {
-                if (cheat.name == "CheatButton")
+                if (cheat.name.Contains("CheatButton"))
                 {
                     cheat.gameObject.SetActive(false);
                 }
