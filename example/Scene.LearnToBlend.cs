@@ -26,8 +26,8 @@ namespace Example
             airplane.AddComponent<BoxCollider>();
             page.Airplane = airplane.AddComponent<Airplane>();
             // A hand hint moves its parent, so each hand sits in a holder of its own.
-            page.HandHint = Hand(page.gameObject, "HandHint");
-            page.Airplane.TapHandHint = Hand(airplane, "TapHandHint");
+            page.HandHint = Hand<TapHandHint>(page.gameObject, "HandHint");
+            page.Airplane.TapHandHint = Hand<TapHandHint>(airplane, "TapHandHint");
             page.NextTaskButton = Child(page.gameObject, "NextTaskButton");
             page.NextTaskButton.AddComponent<UISprite>().spriteName = "button_next";
             page.NextTaskButton.AddComponent<BoxCollider>();
@@ -67,24 +67,6 @@ namespace Example
             }
             UIEventListener.Get(page.NextTaskButton).onClick = go => page.NextTask();
 
-            // The page gives the hands their positions, so they follow no objects of their own.
-            foreach (var hand in new[] { page.HandHint, page.Airplane.TapHandHint })
-            {
-                Object.Destroy(hand.InitObject);
-                Object.Destroy(hand.TargetObject);
-                hand.InitObject = hand.TargetObject = null;
-            }
-        }
-
-        /// <summary>A hand in its holder; it moves on when its appear clip ends and is free again after the tap clip.</summary>
-        private static TapHandHint Hand(GameObject parent, string name)
-        {
-            var hand = Child(Child(parent, name), "Hand");
-            hand.AddComponent<UISprite>().spriteName = "hand";
-            hand.AddComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "hand" }
-                .On("hand_Appears", "Appeared", 0.3f)
-                .On("hand_Taps", "Finished", 0.7f);
-            return hand.AddComponent<TapHandHint>();
         }
     }
 }

@@ -26,10 +26,7 @@ namespace Example
             page.Tommy.gameObject.AddComponent<UISprite>().spriteName = "wizard";
             page.Tommy.gameObject.AddComponent<Animator>();
 
-            // The hand hint moves its parent, so the hand sits in a holder of its own.
-            page.HintHand = Child(Child(page.gameObject, "HintHand"), "Hand").AddComponent<DragHandHint>();
-            page.HintHand.gameObject.AddComponent<UISprite>().spriteName = "hand";
-            page.HintHand.gameObject.AddComponent<Animator>();
+            page.HintHand = Hand<DragHandHint>(page.gameObject, "HintHand");
 
             page.Cauldron = Child(page.gameObject, "Cauldron").AddComponent<Cauldron>();
             var cauldronSprite = page.Cauldron.gameObject.AddComponent<UISprite>();
@@ -99,17 +96,6 @@ namespace Example
             page.Tommy.GetComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "Tommy" }
                 .On("StartAppear", "HasAppeared", 1.5f)
                 .On("StartDisappear", "HasDisappeared", 1.5f);
-            // This hint follows no objects: it is given its points when it starts.
-            foreach (var follows in new[] { page.HintHand.InitObject, page.HintHand.TargetObject, page.HintHand.ObjectToMove.gameObject })
-            {
-                Object.DestroyImmediate(follows);
-            }
-            page.HintHand.InitObject = page.HintHand.TargetObject = null;
-            page.HintHand.ObjectToMove = null;
-            page.HintHand.GetComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "Hand" }
-                .On("Press", "Taken", 0.5f)
-                .On("Unpress", "VisualUnpressed", 0.3f)
-                .On("Unpress", "UnpressFinished", 0.5f);
             // Each colour's potion spins and stops with the StopSpin event.
             foreach (var controller in page.Cauldron.SpinControllers)
             {

@@ -62,15 +62,7 @@ namespace Example
 
         static partial void ArrangeMenus(GameObject root)
         {
-            // The game menu gives the hand its positions, so the hint follows no objects of its own.
-            var hand = Get<GameMenuPage>().TapHandHint;
-            Object.Destroy(hand.InitObject);
-            Object.Destroy(hand.TargetObject);
-            hand.InitObject = hand.TargetObject = null;
-            hand.MovingTimeSeconds = 0.5f;
-            hand.GetComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "hand" }
-                .On("hand_Appears", "Appeared", 0.3f)
-                .On("hand_Taps", "Finished", 0.7f);
+            Get<GameMenuPage>().TapHandHint.MovingTimeSeconds = 0.5f;
         }
     }
 }

@@ -110,10 +110,7 @@ namespace Example
             gameMenu.GarageButton.AddComponent<UISprite>().spriteName = "garage";
             gameMenu.GarageButton.AddComponent<UIButtonNavigateTo>().TargetPanel = garage.gameObject;
             gameMenu.GarageButton.SetActive(false);
-            // The hand hint moves its parent, so the hand sits in a holder of its own.
-            gameMenu.TapHandHint = Child(Child(gameMenu.gameObject, "TapHandHint"), "Hand").AddComponent<TapHandHint>();
-            gameMenu.TapHandHint.gameObject.AddComponent<UISprite>().spriteName = "hand";
-            gameMenu.TapHandHint.gameObject.AddComponent<Animator>();
+            gameMenu.TapHandHint = Hand<TapHandHint>(gameMenu.gameObject, "TapHandHint");
 
             BuildMenus(root);
             BuildRewards(root);

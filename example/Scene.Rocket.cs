@@ -24,10 +24,7 @@ namespace Example
                 page.ConstructorsPanelLetters[i].Widget = label;
             }
 
-            // The hand hint moves its parent, so the hand sits in a holder of its own.
-            page.HintHand = Child(Child(page.gameObject, "HintHand"), "Hand").AddComponent<DragHandHint>();
-            page.HintHand.gameObject.AddComponent<UISprite>().spriteName = "hand";
-            page.HintHand.gameObject.AddComponent<Animator>();
+            page.HintHand = Hand<DragHandHint>(page.gameObject, "HintHand");
 
             var rocket = Child(page.gameObject, "Rocket");
             rocket.AddComponent<Animator>().runtimeAnimatorController =
@@ -67,17 +64,6 @@ namespace Example
                 crumble.gameObject.AddComponent<UIAnchor>();
                 crumble.transform.parent = rocket.CrumbleBase.transform;
             }
-            // The hint's own objects are left empty in the inspector: the page tells it what to move and where.
-            foreach (var unset in new[] { page.HintHand.InitObject, page.HintHand.TargetObject, page.HintHand.ObjectToMove.gameObject })
-            {
-                Object.DestroyImmediate(unset);
-            }
-            page.HintHand.InitObject = page.HintHand.TargetObject = null;
-            page.HintHand.ObjectToMove = null;
-            page.HintHand.GetComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "DragHandHint" }
-                .On("Press", "Taken", 0.3f)
-                .On("Unpress", "VisualUnpressed", 0.2f)
-                .On("Unpress", "UnpressFinished", 0.4f);
         }
     }
 }

@@ -22,10 +22,7 @@ namespace Example
             helmets.SetActive(false);
             page.HelmetsLayout = helmets.AddComponent<Assets.Scripts.Models.TryReading.HelmetsLayout>();
             page.HelmetsLayout.CornersManager = TryReadingCorners(helmets, "helmet");
-            // The hand hint moves its parent, so the hand sits in a holder of its own.
-            page.TapHandHint = Child(Child(page.gameObject, "TapHandHint"), "Hand").AddComponent<TapHandHint>();
-            page.TapHandHint.gameObject.AddComponent<UISprite>().spriteName = "hand";
-            page.TapHandHint.gameObject.AddComponent<Animator>();
+            page.TapHandHint = Hand<TapHandHint>(page.gameObject, "TapHandHint");
         }
 
         /// <summary>Four corner buttons in the screen's corners, each with its picture on its first child.</summary>
@@ -52,13 +49,6 @@ namespace Example
             page.HeadsLayout.SkateTexture.transform.localPosition = new Vector3(0, -100);
             page.HeadsLayout.SkateTexture.mainTexture = Resources.Load<Texture2D>("Images/_TryReading/skateboard");
             page.HelmetsLayout.SkateTexture.width = 400;
-            // The page's hand is placed by Init, from and to, not by objects.
-            Object.Destroy(page.TapHandHint.InitObject);
-            Object.Destroy(page.TapHandHint.TargetObject);
-            page.TapHandHint.InitObject = page.TapHandHint.TargetObject = null;
-            page.TapHandHint.GetComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "hand" }
-                .On("hand_Appears", "Appeared", 0.3f)
-                .On("hand_Taps", "Finished", 0.7f);
         }
     }
 }

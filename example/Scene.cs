@@ -26,6 +26,7 @@ namespace Example
         public static GameObject Build()
         {
             Pages.Clear();
+            FreeHands.Clear();
             // The game runs as in the editor's play mode, with the Android bridge standing in for the device.
             UnityEngine.Application.platform = RuntimePlatform.WindowsEditor;
             var root = new GameObject("Scene");
@@ -42,6 +43,27 @@ namespace Example
             root.SetActive(true);
             Host.Step();
             return root;
+        }
+
+        private static readonly HashSet<Component> FreeHands = new HashSet<Component>();
+
+        /// <summary>
+        /// A hand hint that its page places itself: the hand sits in a holder of its own, as the hint
+        /// moves its parent; it follows no objects, and its animator sends the events that end its clips.
+        /// </summary>
+        public static T Hand<T>(GameObject parent, string name) where T : Assets.CyneTec.Unity3D.HandHint.HandHintBase
+        {
+            var hand = Child(Child(parent, name), "Hand");
+            hand.AddComponent<UISprite>().spriteName = "hand";
+            hand.AddComponent<Animator>().runtimeAnimatorController = new PlaceholderAnimatorController { name = "hand" }
+                .On("hand_Appears", "Appeared", 0.3f)
+                .On("hand_Taps", "Finished", 0.7f)
+                .On("Press", "Taken", 0.3f)
+                .On("Unpress", "VisualUnpressed", 0.2f)
+                .On("Unpress", "UnpressFinished", 0.4f);
+            var hint = hand.AddComponent<T>();
+            FreeHands.Add(hint);
+            return hint;
         }
 
         public static GameObject Child(GameObject parent, string name)
@@ -65,7 +87,7 @@ namespace Example
         /// </summary>
         public static void Fill(Component component, int depth)
         {
-            if (component == null || depth > FillDepth || component.GetType().Assembly == typeof(GameObject).Assembly && !(component is MonoBehaviour))
+            if (component == null || depth > FillDepth || FreeHands.Contains(component)|| component.GetType().Assembly == typeof(GameObject).Assembly && !(component is MonoBehaviour))
             {
                 return;
             }
