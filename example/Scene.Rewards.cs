@@ -57,7 +57,6 @@ namespace Example
                 var blueprint = toy.AddComponent<SelectToyBlueprint>();
                 blueprint.BoxCollider = box;
                 blueprint.RewardId = id;
-                blueprint.LockedInLite = !rewards[i].Obj["availableInLite"].Boolean;
                 blueprint.AssembledCheckmark = Sprite(toy, "AssembledCheckmark", "assembled");
                 blueprint.SelectedCheckmark = Sprite(toy, "SelectedCheckmark", "checked");
                 blueprint.LockedCheckmark = Sprite(toy, "LockedCheckmark", "lock");

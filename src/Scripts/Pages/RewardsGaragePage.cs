@@ -93,7 +93,7 @@ namespace Assets.Scripts.Pages
             _goToRoomHintTimer.StopOnDisable = false;
             _goToRoomHintTimer.DestroyOnDisable = false;
             _goToRoomHintTimer.Interval = TimeSpan.FromSeconds(2);
-            // One handler for every visit: the hint points away from the room the timer was begun in.
+            // One handler for every visit: the hint points away from the room the player is in.
             _goToRoomHintTimer.Tick += (sender, args) =>
             {
                 if (_currentRoom == Room.Garage)

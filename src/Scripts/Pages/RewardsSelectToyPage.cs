@@ -218,10 +218,11 @@ namespace Assets.Scripts.Pages {
 
             for (int i = 0; i < Toys.Length; i++) {
                 var toy = Toys[i];
+                var rewardsModel = rewards.First(t => t.Id == toy.RewardId);
                 // The lock state is captured once per toy when the gallery is drawn and the click
                 // handler closes over it; a later switch to the full version will not unlock toys
-                // already drawn.
-                bool isToyLocked = toy.LockedInLite && !ApplicationBase.Current.IsFullVersion;
+                // already drawn. A toy that the inspector does not lock follows the rewards data.
+                bool isToyLocked = (toy.LockedInLite || !rewardsModel.AvailableInLite) && !ApplicationBase.Current.IsFullVersion;
 
                 if (isToyLocked) {
                     toy.DrawLocked();
@@ -230,7 +231,6 @@ namespace Assets.Scripts.Pages {
                     toy.DrawUnlocked();
                 }
 
-                var rewardsModel = rewards.First(t => t.Id == toy.RewardId);
                 // Start calls DrawToysGallery once, so each toy gets only one Clicked handler;
                 // calling it again would add duplicate handlers.
                 toy.Clicked += () => {
