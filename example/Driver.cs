@@ -107,9 +107,11 @@ namespace Example
         public string Show()
         {
             var text = new StringBuilder();
-            var pages = NavigationController.Pages;
-            text.AppendLine("pages: " + string.Join(" > ", pages.Select(p => p == null ? "-" : p.name)));
-            var active = NavigationController.Pages.Count > 0 ? NavigationController.Pages[NavigationController.CurrentPageIndex] : null;
+            var active = ApplicationBase.NavigationController.ActivPage();
+            // The pop-ups open on the active page stand on the stack above it.
+            var stack = NavigationController.Pages.Select(p => p == null ? "-" : p.name)
+                .Concat(active == null ? Enumerable.Empty<string>() : active.PopUps.Select(p => p.name));
+            text.AppendLine("pages: " + string.Join(" > ", stack));
             if (active != null)
             {
                 Describe(active.transform, Path(active.transform), text);
