@@ -131,7 +131,7 @@ public class MakeWordsPage : RewardablePageBase
       }
 
 
-      Canvas.StartFlipping();
+      Canvas.StartFlipping(AnimationFinished);
     }
     else
     {
@@ -149,10 +149,11 @@ public class MakeWordsPage : RewardablePageBase
 
   public void AnimationFinished()
   {
-    // Runs when the flip ends. It frees ThingPicture's old texture and shows the new picture on
-    // it.
-    Resources.UnloadAsset(ThingPicture.mainTexture);
-    ThingPicture.mainTexture = ThingPictureAssistant.mainTexture;
+    // Runs when the flip ends. It frees the old texture of the picture on top (the one ShowTask
+    // did not load into) and shows the new picture on it.
+    var pictureOnTop = _currentShowingTexture == ThingPicture ? ThingPictureAssistant : ThingPicture;
+    Resources.UnloadAsset(pictureOnTop.mainTexture);
+    pictureOnTop.mainTexture = _currentShowingTexture.mainTexture;
   }
 
   private void GoToNextTask()

@@ -205,6 +205,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AVerticalSideOfTheAngleKeepsThePointsLeftOfTheApex()
+        {
+            using var run = new GameRun();
+            ApplicationBase.NavigationController.NavitageTo(Forest);
+            var angle = Scene.Child(Forest.gameObject, "Angle").AddComponent<VerticalAngle>();
+            (angle.StartPoint, angle.AngleLeft, angle.AngleRight) = (new Vector2(2, 0), -45, 0);
+            run.Do("wait 0.1");
+            Assert.True(angle.ContainsPoint(new Vector2(1.5f, 1)));
+            Assert.False(angle.ContainsPoint(new Vector2(2.5f, 1)));
+        }
+
+        [Fact]
         public void EachLetterSetHoldsOneRightOnsetAmongThreeWrongOnesAndTheFamilysFourTakeTurns()
         {
             var data = new MagicForestDataManager();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.CyneTec.Unity3D.Application;
@@ -109,6 +110,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCubeHintNeitherThrowsNorTakesATurnTheChildIsMaking()
+        {
+            // The first drag is held as the hint comes, the second starts while the hint turns the cube.
+            foreach (var wait in new[] { "wait 1.2", "wait 1.6" })
+            {
+                using var run = new GameRun();
+                Open(run);
+                run.Do(wait, "drag " + Cube(0) + " -200 0", "wait 1");
+                Assert.False(run.Logged("exception:"));
+                Assert.Equal(90, Cube3D(run, 0).AngleY, 1);
+            }
+        }
+
+        [Fact]
         public void SubmitCountsALevelVoicesTheCubesAndOpensTheWorkshopWhenAPieceIsDue()
         {
             using var run = new GameRun();
@@ -164,6 +179,17 @@ namespace Game.Tests
             var next = Task(run, Root + "Canvas/ThingPictureAssistant");
             Assert.NotEqual(task.Word, next.Word);
             Assert.Equal(next.Cubes[1].Answer.ToString(), Front(run, 1, Root + "CubesPanel/CubeContainerWidget/"));
+            // Once the flip ends, the picture on top is the new task's, the next time too.
+            var page = Scene.Get<global::MakeWordsPage>();
+            for (int i = 0; i < 2; i++)
+            {
+                var top = page.ThingPicture.depth > page.ThingPictureAssistant.depth ? page.ThingPicture : page.ThingPictureAssistant;
+                Assert.Equal(next.Word, top.mainTexture.name);
+                Turn(run, next, 0, Root + "CubesPanel/CubeContainerWidget/");
+                run.Do("tap " + Root + "SubmitButton", "wait 6");
+                var tasks = (List<MakeWordTask>)typeof(global::MakeWordsPage).GetField("_makeWordTasks", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+                next = tasks[(int)typeof(global::MakeWordsPage).GetField("_currentTaskIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page)];
+            }
 
             run.Do("tap Scene/" + Scene.RootMakeWordsPageName + "/HomeButton", "wait 1");
             Assert.Equal("MainMenuPage", ApplicationBase.NavigationController.ActivPage().name);

@@ -238,6 +238,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARoomTapWhileTheLayoutSlidesLeavesTheRoomAsItIs()
+        {
+            using var run = new GameRun();
+            InGarage("1", "4");
+            ApplicationBase.NavigationController.NavitageTo(Scene.Get<GameMenuPage>());
+            run.Do("wait 1", "tap Scene/GameMenuPage/GarageButton", "wait 3",
+                "tap " + Garage + "GoToBackyardPartButton", "wait 0.3", "tap " + Garage + "GoToGaragePartButton", "wait 1.5");
+            var layout = run.Find(Garage + "PageLayout").transform;
+            Assert.Equal(1690f, layout.localPosition.x);
+            run.Do("drag " + Garage + "PageLayout -200 0", "wait 1.5");
+            Assert.Equal(0f, layout.localPosition.x);
+        }
+
+        [Fact]
         public void FromTheMainMenuTommyWavesAndResetEmptiesTheGarageBeforeTheToyChoice()
         {
             using var run = new GameRun();

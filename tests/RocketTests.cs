@@ -216,6 +216,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GrabbingAPartWhileItSlidesHomeOrTheHintLetsGoDoesNotThrow()
+        {
+            using var run = Open();
+            AttachAll(run);
+            var part = Page.Rocket.Parts.First(p => p.SequenceId == 1);
+            var place = Driver.Path(Page.Rocket.PlacesParts[1].transform);
+            run.Do("drop " + Driver.Path(part.transform) + " ON " + place, "wait 0.2");
+            run.Do("drop " + Driver.Path(part.transform) + " ON " + place, "wait 10");
+            Assert.False(run.Logged("exception:"));
+        }
+
+        [Fact]
         public void TwoMissesInARowAddFiveSecondsAndThreeSuccessesTakeFiveWithin10To45()
         {
             using var run = new GameRun();

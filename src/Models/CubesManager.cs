@@ -172,12 +172,18 @@ namespace Assets.Models
     }
 
     /// <summary>
-    /// The first cube, in spelling order, whose front face is not its answer; null when all are.
+    /// The first cube, in spelling order, whose front face is not its answer; null when all are,
+    /// or while a cube up to it turns.
     /// </summary>
     public Cube3D GetFirstUnansweredCube()
     {
       for (int i = 0; i < _makeWordCubes.Count; i++)
       {
+        // A turning cube shows no face yet: no cube is named until it settles.
+        if (_cubes3D[i].IsTurning)
+        {
+          return null;
+        }
         if (!_makeWordCubes[i].Answer.ToString().Equals(_cubes3D[i].VisibleFaceString()))
         {
           return _cubes3D[i];

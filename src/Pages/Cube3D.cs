@@ -18,6 +18,11 @@ namespace Assets.Pages
     public class Cube3D : MonoBehaviour
     {
         private bool _animationRun = false;
+        private bool _pressed;
+        private Storyboard _hintStoryboard;
+
+        /// <summary>True while the child holds the cube or a snap or hint turns it: no face is settled.</summary>
+        public bool IsTurning { get { return _pressed || _animationRun; } }
 
         public UIWidget FrontFace;
         public UIWidget BackFace;
@@ -132,9 +137,17 @@ namespace Assets.Pages
         /// </summary>
         void OnPress(bool isDown)
         {
+            _pressed = isDown;
             if (isDown)
             {
                 _lastPositionOfCubeTouch = Input.mousePosition;
+                // A hint's turn gives way to the child's.
+                if (_hintStoryboard != null)
+                {
+                    _hintStoryboard.Stop();
+                    _hintStoryboard = null;
+                    _animationRun = false;
+                }
             }
             else if (RotationEnabled)
             {
@@ -299,15 +312,15 @@ namespace Assets.Pages
         }
 
         /// <summary>
-        /// Turns the cube 20° the way a right-to-left swipe would and back, unless a snap is
-        /// running.
+        /// Turns the cube 20° the way a right-to-left swipe would and back, unless the child holds
+        /// it or a snap is running; a press stops it.
         /// </summary>
         public void ShowTurnHint()
         {
-            if (_animationRun) return;
+            if (IsTurning) return;
             _animationRun = true;
 
-            var storyboard = gameObject.AddComponent<Storyboard>();
+            var storyboard = _hintStoryboard = gameObject.AddComponent<Storyboard>();
             var hintAnimation = new DoubleAnimation
             {
                 From = AngleY,
@@ -317,7 +330,11 @@ namespace Assets.Pages
             };
             hintAnimation.Tick += value => AngleY = (float) value;
             storyboard.Children.Add(hintAnimation);
-            storyboard.Completed += (sender, args) => _animationRun = false;
+            storyboard.Completed += (sender, args) =>
+            {
+                _animationRun = false;
+                _hintStoryboard = null;
+            };
             storyboard.Begin();
         }
 

@@ -63,6 +63,11 @@ namespace Assets.Scripts.Pages
 			_repeatCubeHindHand = new RepeatHint(gameObject, 3.Seconds(), 7.Seconds(), 3, () =>
 			{
 				Cube3D firstUnansweredCube = _cubesManager.GetFirstUnansweredCube();
+				// While a cube turns this showing is skipped; the cube's turn rearms the hint.
+				if (firstUnansweredCube == null)
+				{
+					return TimeSpan.Zero;
+				}
 
 				CubeSwipeHintHand.Init(firstUnansweredCube.gameObject.transform.position,
 					UnityEngine.UI.Scrollbar.Direction.RightToLeft);

@@ -627,6 +627,8 @@ namespace Assets.Scripts.Pages
 
         private void AnimateToGarage(TimeSpan beginTime)
         {
+            // A call that AnimateToRoom would drop leaves the room as it is.
+            if (_isRoomNavigationRun) return;
             _currentRoom = Room.Garage;
             // Only the button leading to the other room is tappable. The current room's button
             // collider is off.
@@ -654,6 +656,7 @@ namespace Assets.Scripts.Pages
 
         private void AnimateToBackjard(TimeSpan beginTime)
         {
+            if (_isRoomNavigationRun) return;
             _currentRoom = Room.Backyard;
             GoToBackyardPartButton.GetComponent<BoxCollider>().enabled = false;
             GoToGaragePartButton.GetComponent<BoxCollider>().enabled = true;

@@ -65,9 +65,9 @@ namespace Assets.Scripts.Pages
 				rocketPart.DragBegan += (sender, args) =>
 				{
 					RocketPart part = sender as RocketPart;
-					// A part that is not yet ready to drag still needs letters, so the letters
-					// hint is restarted straight away instead of starting the assembly drag.
-					if (part.Status != RocketPartStatus.ReadyToDrag && DraggableLetter.EnableTouches)
+					// A part that still needs letters (before ReadyToDrag) restarts the letters
+					// hint straight away instead of starting the assembly drag.
+					if (part.Status < RocketPartStatus.ReadyToDrag && DraggableLetter.EnableTouches)
 					{
 						StopLettersHintHand();
 						InitAndStartRepeatLettersHint(TimeSpan.Zero);

@@ -35,9 +35,10 @@ namespace Assets.Scripts.Models.MakeWords
         }
 
         /// <summary>
-        /// Narrows the canvas to nothing, swaps in the waiting picture, then widens it back.
+        /// Narrows the canvas to nothing, swaps in the waiting picture, then widens it back; finished
+        /// runs when the flip ends.
         /// </summary>
-        public void StartFlipping()
+        public void StartFlipping(Action finished = null)
         {
             AnimateWidth(1, 0, () =>
             {
@@ -47,7 +48,7 @@ namespace Assets.Scripts.Models.MakeWords
                     Picture.mainTexture = _nextTexture;
                     _nextTexture = null;
                 }
-                AnimateWidth(0, 1, null);
+                AnimateWidth(0, 1, finished);
             });
         }
 

@@ -58,7 +58,7 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
                 if (AngleLeft % 90 == 0 || AngleLeft % -90 == 0)
                 {
                     _k1 = 1;
-                    _l1 = StartPoint.x;
+                    _l1 = -StartPoint.x;
                     _kY1 = 0;
                 }
                 else
@@ -73,7 +73,7 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
                 if (AngleRight % 90 == 0 || AngleRight % -90 == 0)
                 {
                     _k2 = 1;
-                    _l2 = StartPoint.x;
+                    _l2 = -StartPoint.x;
                     _kY2 = 0;
                 }
                 else
