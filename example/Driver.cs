@@ -1,4 +1,4 @@
-// Runs the commands of the start: show, tap, hold, drag, drop, key, wait, quit.
+// Runs the commands of the start: show, tap, hold, drag, drop, key, install, wait, quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -17,7 +17,7 @@ namespace Example
             _scene = scene;
         }
 
-        /// <summary>Runs one command line; false once the line is "quit".</summary>
+        /// <summary>Runs one command line; false once the line is "quit" or the game has quit.</summary>
         public bool Execute(string line)
         {
             var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -28,7 +28,7 @@ namespace Example
 
             try
             {
-                return Run(words, line);
+                return Run(words, line) && !Host.HasQuit;
             }
             catch (ArgumentException e)
             {
@@ -78,6 +78,10 @@ namespace Example
                 case "drop":
                     UICamera.Drop(Find(words[1]), Find(words[3]));
                     break;
+                case "install":
+                    // An app installed on the stand-in device: the store and credit helpers see it from now on.
+                    AndroidJavaObject.InstalledApps.Add(words[1]);
+                    return true;
                 default:
                     Host.Log("unknown command: " + line);
                     return true;

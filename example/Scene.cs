@@ -29,6 +29,12 @@ namespace Example
             FreeHands.Clear();
             // The game runs as in the editor's play mode, with the Android bridge standing in for the device.
             UnityEngine.Application.platform = RuntimePlatform.WindowsEditor;
+            // An open pop-up's background collider lies above the page, so NGUI's raycast hits nothing behind it.
+            UICamera.topPopUp = () =>
+            {
+                var page = Assets.CyneTec.Unity3D.Application.ApplicationBase.NavigationController.ActivPage();
+                return page != null && page.PopUps.Count > 0 ? page.PopUps[page.PopUps.Count - 1].gameObject : null;
+            };
             var root = new GameObject("Scene");
             root.SetActive(false);
             // As under NGUI's UI root, the camera is the root's first child (StripManager looks for it there).

@@ -173,6 +173,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOpenPopUpTakesTheTapsBehindIt()
+        {
+            using var run = new GameRun();
+            run.Start();
+            run.Start();
+            run.Start();
+            OpenGameMenu(run);
+            run.Do("tap " + Buttons + "LearnToBlendButton", "wait 1");
+            Assert.True(run.Logged("tap: LearnToBlendButton is behind RateUsPopUp, nothing is hit"));
+            Assert.False(run.Logged("-> LearnToBlendPage"));
+            run.Do("tap " + Menu + "RateUsPopUp/LaterButton", "wait 0.5");
+            Assert.True(run.Logged("checkSubscriptionStatus"));
+        }
+
+        [Fact]
+        public void InstalledAppsBringTheCreditPopUpAndThenTheCheckForFullWarning()
+        {
+            using var run = new GameRun();
+            ApplicationBase.Options.FirstLaunch = DateTime.Now.AddDays(-2);
+            run.Do("install example.sightwords.full", "install example.readinggames.full");
+            OpenGameMenu(run);
+            Assert.Equal("6_other", run.Find(Menu + "CreditPopUp/Foreground").GetComponent<UISprite>().spriteName);
+            run.Do("hold " + Menu + "CreditPopUp/YesButton 2.5", "wait 0.5");
+            Assert.True(run.Logged("openAppInGooglePlay(example.allinone.full)"));
+            run.Do("tap " + Menu + "TextPopUp/OkButton");
+            Assert.True(run.Logged("startAnotherAppAndFinishCurrent(example.readinggames.full)"));
+        }
+
+        [Fact]
         public void EscapeOnTheStartPagePromotesAnAppOnceThenQuits()
         {
             using var run = new GameRun();
@@ -181,6 +210,10 @@ namespace Game.Tests
             run.Do("hold Scene/MainMenuPage/ImagePopUp/YesButton 2.2");
             Assert.True(run.Logged("openAppInGooglePlay(example.sightwords.free)"));
             Assert.True(run.Logged("quit"));
+            // The player has ended: the run stops there, and no frame runs any more.
+            var frame = Host.Frame;
+            Assert.False(run.Driver.Execute("wait 1"));
+            Assert.Equal(frame, Host.Frame);
 
             run.Start();
             run.Do("key Escape");

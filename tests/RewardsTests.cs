@@ -156,7 +156,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WorkshopInstallsTheNewPieceDroppedOnItsPlaceAndGoesBack()
+        public void WorkshopInstallsTheNewPieceDroppedOnItsOwnPlaceAndGoesBack()
         {
             using var run = new GameRun();
             Toy("1", "1");
@@ -169,6 +169,10 @@ namespace Game.Tests
             Assert.True(Scene.Get<RewardsWorkshopPage>().Reward.HintHand.IsAnimating);
 
             run.Do("drag " + Workshop + "TargetPart 100 0");
+            Assert.Equal(new Vector3(-450, -250), run.Find(Workshop + "TargetPart").transform.localPosition);
+            // The places stand apart on the outline: another piece's place sends the piece back.
+            run.Do("drop " + Workshop + "TargetPart ON " + Workshop + "PlacesParts3", "wait 1");
+            Assert.False(run.Logged("Reward: Part attached"));
             Assert.Equal(new Vector3(-450, -250), run.Find(Workshop + "TargetPart").transform.localPosition);
             run.Do("drop " + Workshop + "TargetPart ON " + Workshop + "PlacesParts2");
             Assert.True(run.Logged("Reward: Part attached"));

@@ -64,9 +64,10 @@ namespace Game.Tests
             Assert.Equal("sound: " + word[1], run.Log.Last());
             Assert.Equal(word[1] + "_hl_al", run.Find(Page + "HeadsLayout/Letters1/LetterWidget").GetComponent<UISprite>().spriteName);
 
-            run.Do("wait 8");
-            Assert.True(run.Logged("sound: act2_hintTapLetters"));
-            run.Do("wait 9");
+            // The tap, seen by Input, stopped the tap-letter hint due at 10 s.
+            run.Do("wait 10");
+            Assert.False(run.Logged("sound: act2_hintTapLetters"));
+            run.Do("wait 7");
             var corner = page.HeadsLayout.CornersManager.GetCorrectCornerCoordinates(page.HeadsLayout.Animal);
             Assert.True(Vector3.Distance(corner.position, page.TapHandHint.transform.parent.position) < 0.01f);
         }

@@ -43,6 +43,9 @@ public class UICamera : MonoBehaviour
 	/// <summary>How many OnDrag messages a drag is split into; a frame runs after each.</summary>
 	public static int dragSteps = 5;
 
+	/// <summary>Set by the host: the open pop-up whose background takes the touches behind it, or null.</summary>
+	public static System.Func<GameObject> topPopUp;
+
 	void OnEnable()
 	{
 		list.RemoveAll(c => c == null);
@@ -54,11 +57,12 @@ public class UICamera : MonoBehaviour
 		list.Remove(this);
 	}
 
-	/// <summary>A tap on the object: OnPress(true), OnPress(false), OnClick.</summary>
+	/// <summary>A tap on the object: OnPress(true), a frame with the press held (as Input sees it), OnPress(false), OnClick.</summary>
 	public static void Tap(GameObject go)
 	{
 		if (!Begin(go, "tap")) return;
 		Notify(go, "OnPress", true);
+		Host.Step();
 		Notify(go, "OnPress", false);
 		Notify(go, "OnClick", null);
 		End();
@@ -114,13 +118,20 @@ public class UICamera : MonoBehaviour
 		return new Vector2(Screen.width * 0.5f + p.x * Screen.height * 0.5f, Screen.height * 0.5f + p.y * Screen.height * 0.5f);
 	}
 
-	/// <summary>Whether a touch can hit the object: it must be active, and not have all its colliders switched off.</summary>
+	/// <summary>Whether a touch can hit the object: it must be active, inside the open pop-up if there is one, and not have all
+	/// its colliders switched off.</summary>
 	private static bool Hit(GameObject go, string what)
 	{
 		if (go == null) return false;
 		if (!go.activeInHierarchy)
 		{
 			Host.Log(what + ": " + go.name + " is not active, nothing is hit");
+			return false;
+		}
+		var popUp = topPopUp != null ? topPopUp() : null;
+		if (popUp != null && !go.transform.IsChildOf(popUp.transform))
+		{
+			Host.Log(what + ": " + go.name + " is behind " + popUp.name + ", nothing is hit");
 			return false;
 		}
 		var colliders = go.GetComponents<Collider>().Cast<Behaviour>().Concat(go.GetComponents<Collider2D>()).ToList();

@@ -9,7 +9,7 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 
 		public static void OpenURL(string url) { Host.Log("open url: " + url); Host.LeaveAndReturn(); }
-		public static void Quit() { Host.Log("quit"); }
+		public static void Quit() { Host.Log("quit"); Host.HasQuit = true; }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }

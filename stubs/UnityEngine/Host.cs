@@ -11,6 +11,8 @@ namespace UnityEngine
 	{
 		public static Action<string> Log = Console.WriteLine;
 		public static int Frame { get; private set; }
+		// Set by Application.Quit: the player has ended, and no frame runs any more.
+		public static bool HasQuit { get; internal set; }
 
 		internal static readonly List<GameObject> gameObjects = new List<GameObject>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -55,6 +57,7 @@ namespace UnityEngine
 
 		public static void Step()
 		{
+			if (HasQuit) return;
 			if (stepping) throw new InvalidOperationException("Host.Step called from inside a frame.");
 			stepping = true;
 			try
@@ -95,6 +98,7 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			timers.Clear();
 			Frame = 0;
+			HasQuit = false;
 			fixedTime = 0;
 			Time.Reset();
 			Input.Reset();
@@ -102,6 +106,7 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 			Resources.Reset();
 			Physics2D.Reset();
+			AndroidJavaObject.InstalledApps.Clear();
 			Screen.width = 1280;
 			Screen.height = 800;
 			Application.platform = RuntimePlatform.Android;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources and TextAsset: text assets come from <output>/Resources/, other assets are blank
-// placeholders named after their path.
+// placeholders named after their path (a texture takes the size of a blank <path>.png there).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,9 +37,9 @@ namespace UnityEngine
 		static Object Create(string path, Type type)
 		{
 			var name = path.Split('/').Last();
+			var root = Path.Combine(AppContext.BaseDirectory, "Resources");
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 			{
-				var root = Path.Combine(AppContext.BaseDirectory, "Resources");
 				foreach (var ext in textExtensions)
 				{
 					var file = Path.Combine(root, path + ext);
@@ -47,7 +47,13 @@ namespace UnityEngine
 				}
 				if (type == typeof(TextAsset)) return null;
 			}
-			if (type.IsAssignableFrom(typeof(Texture2D))) return new Texture2D(1, 1) { name = name };
+			if (type.IsAssignableFrom(typeof(Texture2D)))
+			{
+				// A blank image shipped as <path>.png gives the placeholder its size.
+				var texture = new Texture2D(1, 1) { name = name };
+				if (File.Exists(Path.Combine(root, path + ".png"))) texture.LoadImage(File.ReadAllBytes(Path.Combine(root, path + ".png")));
+				return texture;
+			}
 			if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
 			if (type == typeof(AudioClip)) return AudioClip.Create(name, 1f);
 			if (type == typeof(Material)) return new Material((Shader)null) { name = name };

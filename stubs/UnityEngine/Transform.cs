@@ -85,6 +85,12 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
+		public bool IsChildOf(Transform parent)
+		{
+			for (var t = this; t != null; t = t.parentTransform) if (t == parent) return true;
+			return false;
+		}
+
 		public Transform Find(string path)
 		{
 			var t = this;
