@@ -51,7 +51,8 @@ namespace UnityEngine
 			{
 				// A blank image shipped as <path>.png gives the placeholder its size.
 				var texture = new Texture2D(1, 1) { name = name };
-				if (File.Exists(Path.Combine(root, path + ".png"))) texture.LoadImage(File.ReadAllBytes(Path.Combine(root, path + ".png")));
+				var image = Path.Combine(root, path + ".png");
+				if (File.Exists(image)) texture.LoadImage(File.ReadAllBytes(image));
 				return texture;
 			}
 			if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f), 100f);
