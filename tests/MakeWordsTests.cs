@@ -59,11 +59,18 @@ namespace Game.Tests
             return ListWords.MakeWordTasks.First(t => t.Word == word);
         }
 
-        /// <summary>Drags unturned cube i round to the face with its answer (320 px is a quarter turn).</summary>
-        private static void Turn(GameRun run, MakeWordTask task, int i, string cubes = Cubes)
+        /// <summary>The drag that swipes unturned cube i towards the face with its answer; the snap turns it the rest of the way
+        /// (320 px is a quarter turn).</summary>
+        private static string Swipe(MakeWordTask task, int i, string cubes = Cubes)
         {
             var cube = task.Cubes[i];
-            run.Do("drag " + Cube(i, cubes) + " " + (cube.Right == cube.Answer ? -320 : cube.Left == cube.Answer ? 320 : -640) + " 0", "wait 0.5");
+            return "drag " + Cube(i, cubes) + " " + (cube.Right == cube.Answer ? -200 : cube.Left == cube.Answer ? 200 : -500) + " 0";
+        }
+
+        /// <summary>Turns unturned cube i round to the face with its answer.</summary>
+        private static void Turn(GameRun run, MakeWordTask task, int i, string cubes = Cubes)
+        {
+            run.Do(Swipe(task, i, cubes), "wait 0.5");
         }
 
         private static bool Solved(Page page)
@@ -225,6 +232,24 @@ namespace Game.Tests
             Assert.True(Solved(page));
             run.Do("drag " + Cube(1) + " -320 0", "wait 0.5");
             Assert.False(Solved(page));
+        }
+
+        [Fact]
+        public void ASecondCubeSwipedBeforeTheFirstSettlesPutsTheCheckOffTillBothHave()
+        {
+            using var run = new GameRun();
+            SaveUnknownLetters(run, 2);
+            var page = Open(run);
+            var task = Task(run);
+            run.Do(Swipe(task, 0), Swipe(task, 1), "wait 0.5");
+            Assert.False(run.Logged("exception:"));
+            run.Do("wait 2");
+            Assert.True(page.TapHandHint.IsAnimating);
+
+            float angle = Cube3D(run, 0).AngleY;
+            run.Do("drag " + Cube(0) + " -200 0", "wait 0.5");
+            Assert.Equal((angle + 90) % 360, Cube3D(run, 0).AngleY % 360, 1);
+            Assert.False(run.Logged("exception:"));
         }
 
         [Fact]

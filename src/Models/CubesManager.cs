@@ -134,6 +134,8 @@ namespace Assets.Models
         };
         cube.Rotated += (sender, args) =>
         {
+          // A cube that is held or still turning shows no face yet: the check waits for the last to settle.
+          if (_cubes3D.Any(other => other != cube && other.RotationEnabled && other.IsTurning)) return;
           if (CubeRotated != null) CubeRotated(this, EventArgs.Empty);
         };
 
