@@ -67,8 +67,7 @@ namespace Game.Tests
         public void GameMenuButtonIsLockedAndOpensTheFullVersionPromo()
         {
             using var run = new GameRun();
-            ApplicationBase.NavigationController.NavitageTo(Scene.Get<GameMenuPage>());
-            run.Do("wait 1", "tap Scene/GameMenuPage/GameButtonsBlock/BaseballButton", "wait 1");
+            run.OpenFromGameMenu("BaseballButton", "1");
             Assert.True(run.Logged("analytics: paid_promo_shown"));
             Assert.True(run.Logged("navigate: GameMenuPage -> FullVersionPopUp"));
             Assert.False(run.Logged("-> BaseballPage"));

@@ -47,6 +47,13 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Opens the game menu and, a second later, taps the named button of its block; then waits that long.</summary>
+        public void OpenFromGameMenu(string button, string wait)
+        {
+            Assets.CyneTec.Unity3D.Application.ApplicationBase.NavigationController.NavitageTo(Scene.Get<Assets.Scripts.Pages.GameMenuPage>());
+            Do("wait 1", "tap Scene/GameMenuPage/GameButtonsBlock/" + button, "wait " + wait);
+        }
+
         public GameObject Find(string path)
         {
             return Driver.Find(path);

@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.CyneTec.Unity3D.Application;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.LearnToBlend;
 using Assets.Scripts.Models.Rewards;
@@ -18,8 +17,7 @@ namespace Game.Tests
         /// <summary>From the game menu through its learn-to-blend button.</summary>
         private static void Enter(GameRun run)
         {
-            ApplicationBase.NavigationController.NavitageTo(Scene.Get<GameMenuPage>());
-            run.Do("wait 1", "tap Scene/GameMenuPage/GameButtonsBlock/LearnToBlendButton", "wait 2");
+            run.OpenFromGameMenu("LearnToBlendButton", "2");
         }
 
         /// <summary>As after the tutorial: every stage passed.</summary>

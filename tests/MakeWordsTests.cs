@@ -25,8 +25,7 @@ namespace Game.Tests
         /// <summary>Opens the page from the game menu's make-words button.</summary>
         private static Page Open(GameRun run)
         {
-            ApplicationBase.NavigationController.NavitageTo(Scene.Get<GameMenuPage>());
-            run.Do("wait 1", "tap Scene/GameMenuPage/GameButtonsBlock/MakeWordsButton", "wait 0.5");
+            run.OpenFromGameMenu("MakeWordsButton", "0.5");
             return Scene.Get<Page>();
         }
 

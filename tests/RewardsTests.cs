@@ -51,8 +51,7 @@ namespace Game.Tests
 
         private static TryReadingPage OpenTryReading(GameRun run)
         {
-            ApplicationBase.NavigationController.NavitageTo(Scene.Get<GameMenuPage>());
-            run.Do("wait 1", "tap Scene/GameMenuPage/GameButtonsBlock/TryReadingButton", "wait 1");
+            run.OpenFromGameMenu("TryReadingButton", "1");
             return Scene.Get<TryReadingPage>();
         }
 

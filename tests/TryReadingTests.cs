@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.Classes.Models.TryReading;
-using Assets.CyneTec.Unity3D.Application;
 using Assets.Models;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Rewards;
@@ -21,8 +20,7 @@ namespace Game.Tests
         /// <summary>Opens the page from the game menu's try-reading button.</summary>
         private static TryReadingPage Open(GameRun run)
         {
-            ApplicationBase.NavigationController.NavitageTo(Scene.Get<GameMenuPage>());
-            run.Do("wait 1", "tap Scene/GameMenuPage/GameButtonsBlock/TryReadingButton", "wait 1");
+            run.OpenFromGameMenu("TryReadingButton", "1");
             return Scene.Get<TryReadingPage>();
         }
 
