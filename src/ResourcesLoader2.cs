@@ -157,7 +157,9 @@ namespace Assets
 
 					foreach (UnityEngine.Object objToUnload in MaterialsToLoad[i].ObjectsToLoading)
 					{
-						ResourcesWrapper.UnloadAsset(((Material) objToUnload).mainTexture);
+						var texture = ((Material) objToUnload).mainTexture;
+						((Material) objToUnload).mainTexture = null;
+						ResourcesWrapper.UnloadAsset(texture);
 					}
 				}
 				else

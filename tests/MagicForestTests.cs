@@ -104,6 +104,12 @@ namespace Game.Tests
             Assert.Equal(1, typeof(RewardablePageBase).GetProperty("PassedLevelsCount", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Forest));
             // The rocks have turned to the next set, which holds the next right onset.
             Assert.True(Rock(true) >= 0);
+            // An onset of two letters keeps both labels a fifth smaller, frame after frame.
+            Forest.Pots[0].AttachFirstPartOfWord("sn");
+            run.Do("wait 0.5");
+            var full = Forest.Pots[1].FirstPartOfWord.fontSize;
+            Assert.Equal(full - (int) (0.2f * full), Forest.Pots[0].FirstPartOfWord.fontSize);
+            Assert.Equal(full - (int) (0.2f * full), Forest.Pots[0].SuffixPartOfWord.fontSize);
         }
 
         [Fact]

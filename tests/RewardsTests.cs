@@ -294,12 +294,15 @@ namespace Game.Tests
             using var run = new GameRun();
             var options = Assets.Scripts.Application.AppOptions;
             options.RewardsAssembleInfo = "[{\"id\":\"5\",\"assembleInfo\":[{\"id\":\"2\",\"isInstalled\":true},{\"id\":\"3\",\"isInstalled\":false}]}]";
-            options.RewardsGarageList = "{\"ids\":[\"6\",\"3\"]}";
+            // A toy that the data file no longer has is left out of the garage.
+            options.RewardsGarageList = "{\"ids\":[\"6\",\"7\",\"3\"]}";
             options.RewardInWorkshopId = "5";
             run.Start();
             Assert.Equal("5", Data.RewardInWorkshop.Id);
             Assert.Equal(new[] { "2" }, Data.CurrentReward.Parts.Where(p => p.IsInstalled).Select(p => p.Id));
             Assert.Equal(new[] { "6", "3" }, Data.Garage.Select(t => t.Id));
+            Data.AddCurrentToyToGarage();
+            Assert.Equal("{\"ids\":[\"6\",\"3\",\"5\"]}", options.RewardsGarageList);
         }
 
         [Fact]

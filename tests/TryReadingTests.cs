@@ -185,6 +185,11 @@ namespace Game.Tests
             // Widths 100, 100 and 150 for the wide m: 350 in all, centred on the skateboard.
             Assert.Equal(new[] { -125f, -25f, 100f }, letters.Select(l => l.transform.localPosition.x));
             Assert.All(letters, l => Assert.Equal(15f, l.transform.localPosition.y, 3));
+            // A repeated letter stands in its own place.
+            page.HeadsLayout.Animal = new SkateAnimal("ewe");
+            page.HeadsLayout.ShowLayout();
+            Assert.Equal("ewe", Word(page));
+            Assert.Equal(new[] { -125f, 0f, 125f }, letters.Select(l => l.transform.localPosition.x));
         }
     }
 }

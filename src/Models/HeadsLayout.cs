@@ -28,10 +28,9 @@ namespace Assets.Models
       var sumWidth = 0;
       // Room for three letters only; a longer name would index past this array.
       var letterWidths = new int[3];
-        foreach(char letter in Animal.Name)
+        for(var index = 0; index < Animal.Name.Length; index++)
         {
-          // IndexOf returns the first match, so a repeated letter reuses the first slot.
-          var index = Animal.Name.IndexOf(letter);
+          var letter = Animal.Name[index];
           // 'm' and 'w' get 1.5× the width to allow for their wider shapes.
           letterWidths[index] = letter == 'm' || letter == 'w'
             ? (int)(Letters[index].LetterWidget.width * 1.5f)
@@ -39,9 +38,9 @@ namespace Assets.Models
           sumWidth += letterWidths[index];
         }
         var allWidth = 0f;
-          foreach(char letter in Animal.Name)
+          for(var index = 0; index < Animal.Name.Length; index++)
           {
-            var index = Animal.Name.IndexOf(letter);
+            var letter = Animal.Name[index];
             if(index >= Letters.Length)
               break;      
             // Each step adds half the previous width plus half the current one, so letters sit

@@ -20,10 +20,10 @@ namespace Assets.Scripts
 		public Rect BorderControlAbsoluteRectangle;
 
 		/// <summary>
-		/// Threshold scaled from 40 px at a 960 px tall screen. For example, on a 480 px screen it
-		/// becomes 20 px.
+		/// Threshold scaled from 40 px at a 960 px tall screen at Start, on the device's screen. For
+		/// example, on a 480 px screen it becomes 20 px.
 		/// </summary>
-		public float PixelToDetectDrag = InitPixelToDetectDrag / InitScreenHeight * Screen.height;
+		public float PixelToDetectDrag = InitPixelToDetectDrag;
 		public bool UpdateBorderRectangleEveryFrame;
 		
 		/// <summary>
@@ -58,6 +58,7 @@ namespace Assets.Scripts
 
 		protected virtual void Start()
 		{
+			PixelToDetectDrag = InitPixelToDetectDrag / InitScreenHeight * Screen.height;
 			UpdateBorderRectangle();
 		}
 

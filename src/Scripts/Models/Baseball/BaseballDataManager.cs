@@ -13,7 +13,7 @@ namespace Assets.Scripts.Models.Baseball
 
         private readonly int _wordsCount;
 
-        private int _rightWordIndex;
+        private int _rightWordIndex = -1;
 
         private int _wrongWordInLoopIndex;
         private int _wrongWordsInLoopCount;

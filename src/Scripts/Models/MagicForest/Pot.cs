@@ -28,6 +28,7 @@ namespace Assets.Scripts.Models.MagicForest
         private static bool _enableTouches;
         private SmartScaler _scaler;
         private short _labelFontSize;
+        private bool _wordAnimationRun;
         public string Word { get; private set; }
         private Animator _animator;
         private int _usualDepth;
@@ -124,8 +125,13 @@ namespace Assets.Scripts.Models.MagicForest
             var scale = _scaler.transform.localScale.x * 1.5f;
             _labelFontSize = (short) (phraseLabelHeight * scale);
 
-            LabelContainer.transform.localScale = Vector3.one / scale;
-            SuffixPartOfWord.fontSize = FirstPartOfWord.fontSize = _labelFontSize;
+            // While the word grows and shrinks, its animation sets the container's scale.
+            if (!_wordAnimationRun)
+                LabelContainer.transform.localScale = Vector3.one / scale;
+            // An attached first part of two or more letters keeps both labels 20 % smaller.
+            SuffixPartOfWord.fontSize = FirstPartOfWord.fontSize = Word != null && FirstPartOfWord.text.Length >= 2
+                ? _labelFontSize - (int) (0.2f*_labelFontSize)
+                : _labelFontSize;
 
             var containerWidth = LabelContainer.width;
             var firstWordWidth = FirstPartOfWord.width;
@@ -227,8 +233,13 @@ namespace Assets.Scripts.Models.MagicForest
             storyboard.Children.Add(firstAnimation);
             storyboard.Children.Add(secondAnimation);
 
-            storyboard.Completed += (sender, args) => { if (onComplete != null) onComplete(); };
+            storyboard.Completed += (sender, args) =>
+            {
+                _wordAnimationRun = false;
+                if (onComplete != null) onComplete();
+            };
 
+            _wordAnimationRun = true;
             Application.MediaPlayer.DeferredSoundPlay("shared/act4_5_6_word_" + Word, 1700, false);
             storyboard.Begin();
         }
@@ -432,6 +443,7 @@ namespace Assets.Scripts.Models.MagicForest
             {
                 Destroy(board);
             }
+            _wordAnimationRun = false;
         }
 
         #region animator states

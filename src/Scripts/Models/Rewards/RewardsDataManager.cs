@@ -267,8 +267,7 @@ namespace Assets.Scripts.Models.Rewards
         }
 
         /// <summary>
-        /// Stored format: {"ids":[...]}, in insertion order. An id with no matching toy adds a null
-        /// entry.
+        /// Stored format: {"ids":[...]}, in insertion order. An id with no matching toy is skipped.
         /// </summary>
         private void LoadGarageData()
         {
@@ -284,7 +283,10 @@ namespace Assets.Scripts.Models.Rewards
             var data = JSONObject.Parse(dataString);
             var ids = data.GetArray("ids");
             foreach (var toyId in ids)
-                Garage.Add(_allRewards.FirstOrDefault(reward => reward.Id == toyId.Str));
+            {
+                var toy = _allRewards.FirstOrDefault(reward => reward.Id == toyId.Str);
+                if (toy != null) Garage.Add(toy);
+            }
             Debug.Log("Loaded garage data. Toys count = " + Garage.Count);
         }
 

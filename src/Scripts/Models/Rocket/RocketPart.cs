@@ -94,8 +94,7 @@ namespace Assets.Scripts.Models.Rocket
     protected override void OnPress(bool isDown)
     {
       base.OnPress(isDown);
-      // This reads the letter class's flag, not this class's EnableTouches.
-      if (!DraggableLetter.EnableTouches)
+      if (!EnableTouches)
         return;
       if (Status != RocketPartStatus.ReadyToDrag)
         return;

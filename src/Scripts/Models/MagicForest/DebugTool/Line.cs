@@ -25,11 +25,11 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
 
         private void Start()
         {
-            // Starting the snapshot one below Thickness forces the first FixedUpdate to redraw.
+            // Starting the snapshot one below Thickness forces the first Update to redraw.
             _lastThickness = Thickness - 1;
         }
 
-        private void FixedUpdate()
+        private void Update()
         {
             if (Begin != _lastStart || End != _lastEnd || Color != _lastColor || Thickness != _lastThickness || Depth != _lastDepth)
             {
