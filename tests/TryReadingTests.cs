@@ -156,14 +156,14 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             var page = Open(run);
-            // The first round starts at the list's second animal; later rounds take all eleven.
+            // Every round, the first included, takes all eleven.
             var first = new List<string> { Word(page) };
-            for (int i = 0; i < 9; i++)
+            for (int i = 1; i < ListWords.Animals.Count; i++)
             {
                 Call<object>(page, "ShowNextTask");
                 first.Add(Word(page));
             }
-            Assert.Equal(10, first.Distinct().Count());
+            Assert.Equal(ListWords.Animals.Count, first.Distinct().Count());
             var second = new List<string>();
             for (int i = 0; i < ListWords.Animals.Count; i++)
             {

@@ -383,6 +383,7 @@ namespace Assets.Scripts.Pages
             _newStarDispatcherTimer.Begin();
             _newStarDispatcherTimer.Tick += (sender, eventArgs) =>
             {
+                Destroy((DispatcherTimer) sender);
                 if (callback != null) callback();
             };
         }

@@ -119,7 +119,7 @@ public class TryReadingPage : RewardablePageBase {
 
   private void ShowNextTask() {
     MakeNavigationButtonColorful();
-    // Starting from 0 after InitGame, the first task shown has index 1.
+    // Starting from -1 after InitGame, the first task shown has index 0.
     _currentTaskIndex++;
     // Reaching the end reshuffles the list and resets the index to 0, which is used here without
     // incrementing.
@@ -242,6 +242,7 @@ public class TryReadingPage : RewardablePageBase {
   private void InitGame() {
     _isFirstHeadsRun = _isFirstHelmetsRun = true;
     RestartGame();
+    _currentTaskIndex = -1;
   }
 
   private void RestartGame() {
