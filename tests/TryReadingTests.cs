@@ -71,6 +71,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTapLetterHintPlaysOnceAVisit()
+        {
+            using var run = new GameRun();
+            Open(run);
+            run.Do("wait 10");
+            Open(run);
+            run.Do("wait 10");
+            Assert.Equal(2, run.Log.Count(l => l == "sound: act2_hintTapLetters"));
+        }
+
+        [Fact]
         public void RightHeadFadesTheCornersAndRollsTheAnimalIn()
         {
             using var run = new GameRun();
