@@ -10,6 +10,7 @@ using Assets.CyneTec.Unity3D.HandHint.Drag;
 using Assets.CyneTec.Unity3D.HandHint.Swipe;
 using Assets.CyneTec.Unity3D.HandHint.Tap;
 using Assets.CyneTec.Unity3D.Layout;
+using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.Popup;
 using Assets.CyneTec.Unity3D.ResourcesHelpers;
@@ -238,6 +239,19 @@ public class LibraryTests : IDisposable
         Assert.True(balloon.Seconds.spriteName == "3" && balloon.GetComponent<UIPanel>().alpha < 0.99f);
         run.Do("wait 0.8");
         Assert.True(balloon == null && button.transform.localScale.x == 1);
+        // Pressed again while it zooms out, and started again while counting: one countdown runs, and the button gets its own scale back.
+        button.SendMessage("OnPress", true);
+        run.Do("wait 0.5");
+        button.SendMessage("OnPress", false);
+        run.Do("wait 0.05");
+        button.SendMessage("OnPress", true);
+        run.Do("wait 0.75");
+        balloon = button.GetComponentInChildren<UIChildLockBannerBalloon>();
+        balloon.Restart(lockable);
+        run.Do("wait 2.2");
+        Assert.Equal("3", balloon.Seconds.spriteName);
+        run.Do("wait 3");
+        Assert.True(balloon == null && button.transform.localScale.x == 1);
 
         var header = Scene.Prefab<UIChildLockBannerHeader>("HeaderBanner");
         header.gameObject.AddComponent<UIPanel>();
@@ -250,6 +264,57 @@ public class LibraryTests : IDisposable
         Assert.Equal(button.transform.parent.gameObject, shown.GetComponent<UIAnchor>().container);
         run.Do("wait 1.6");
         Assert.True(shown == null);
+    }
+
+    [Fact]
+    public void CatalogueGivesEmptyIdsAndListsForWhatItLacksAndThePromotionSkipsAppsWithoutAStoreRecord()
+    {
+        using var run = new GameRun();
+        try
+        {
+            Assert.Equal("", AppData.GetFullVersionId("missing"));
+            var apps = AppData.GetAllApps();
+            var current = apps.Find(a => a.ShortName == "readingGames").DefaultData;
+            (current.RelatedApps, current.OtherApps) = (new List<string> { "allInOne", "sightWords" }, null);
+            // The all-in-one pack has neither a default icon and name nor a free build.
+            var pack = apps.Find(a => a.ShortName == "allInOne").DefaultData;
+            (pack.Icon, pack.Name) = (null, null);
+            Assert.Equal(new[] { "Sight Words" }, AppData.GetRelatedApps().Select(a => a.Name));
+            Assert.Empty(AppData.GetOtherApps());
+
+            ApplicationBase.Current.Promos.Insert(0, "missing");
+            run.Do("key Escape");
+            Assert.Equal("sightWords", run.Find(Menu + "ImagePopUp/Message").GetComponent<UITexture>().mainTexture.name);
+        }
+        finally
+        {
+            AppData.GetAllApps().Clear();
+        }
+    }
+
+    [Fact]
+    public void AllInOnePopUpOpensOnThePageLeftAfterBuying()
+    {
+        using var run = new GameRun();
+        ApplicationBase.Current.ShowGetFullVersionAllInOnePopup = true;
+        ApplicationBase.NavigationController.NavitageTo(Scene.Get<Assets.Scripts.Pages.GameMenuPage>());
+        run.Do("wait 1");
+        ApplicationBase.Current.FullVersionHelper.Buy();
+        run.Do("wait 0.1");
+        Assert.Equal("AllInOnePopUp", ApplicationBase.NavigationController.ActivPage().PopUps.Single().name);
+    }
+
+    [Fact]
+    public void StripForgetsTheItemsItRemoves()
+    {
+        using var run = new GameRun();
+        run.Do("tap " + Menu + "PlayButton", "wait 6");
+        var strip = Scene.Get<Assets.Scripts.Pages.RewardsSelectToyPage>().StripManager;
+        strip.RemoveAllItems();
+        run.Do("wait 0.1");
+        strip.Redraw();
+        Assert.Empty(strip.Items);
+        Assert.False(run.Logged("exception"));
     }
 
     private static T Hint<T>(string name, PlaceholderAnimatorController animations) where T : HandHintBase
@@ -333,6 +398,10 @@ public class LibraryTests : IDisposable
         var texture = loader.TargetTexture = go.AddComponent<UITexture>();
         loader.FullPath = "Assets/Resources/Images/Sky/sky.png";
         loader.UpdatePathForLoad();
+        var windows = Child(run, "Windows", false).AddComponent<ResourcesLoader>();
+        windows.FullPath = @"Assets\Resources/Images/Sky/sky.png"; // a '\' as in the directory name that Windows gives
+        windows.UpdatePathForLoad();
+        Assert.Equal(("Images/Sky/sky", PathStatus.CorrectPath), (windows.PathForLoading, windows.CurrentPathStatus));
         go.SetActive(true);
         run.Do("wait 0.1");
         Assert.Equal(("sky", true), (texture.mainTexture.name, decoded == null));

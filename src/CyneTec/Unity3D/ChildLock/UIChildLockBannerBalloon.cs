@@ -58,10 +58,13 @@ namespace Assets.CyneTec.Unity3D.ChildLock
 
         public override void Show(UIButtonLockable button)
         {
+            // This is captured before the first zoom-in changes the button scale, and OnDestroy
+            // restores it; a repeated Show on the same button keeps the scale captured first.
+            if (button != _currentButton)
+            {
+                _initScaleOfButton = button.transform.localScale;
+            }
             _currentButton = button;
-            // This is captured before the zoom-in changes the button scale, and OnDestroy restores
-            // it.
-            _initScaleOfButton = button.transform.localScale;
             DrawBanner(button);
             StartCountdownSeconds();
             AnimateScaling(button.gameObject.transform, zoomIn: true);
@@ -147,6 +150,12 @@ namespace Assets.CyneTec.Unity3D.ChildLock
             // The countdown shows 3, then 2 and 1 at 700 ms steps, and stops on 1, so 0 is never
             // shown. Sprite names are the digit strings.
             uint ticksCount = 3;
+            // A repeated Show before Finish replaces the running countdown.
+            if (_countdownTimer != null)
+            {
+                _countdownTimer.Stop();
+                Destroy(_countdownTimer);
+            }
             _countdownTimer = gameObject.AddComponent<DispatcherTimer>();
             _countdownTimer.Interval = TimeSpan.FromMilliseconds(700);
             _countdownTimer.IsLooped = true;

@@ -81,17 +81,17 @@ namespace Assets.CyneTec.Unity3D.FullVersionHelper
             ApplicationBase.Current.SetReturnFromStoreAction(
                 () =>
                 {
-                    PageBase pageBase;
+                    PageBase pageBase = null;
                     // PreviousPage is read before GoBack runs, so it names the page under the
                     // current one while it is still on the stack.
                     if (pageForAioPopup == PageForAioPopup.PreviousPage)
                         pageBase = GetPreviousPage();
-                    else
-                        pageBase = ApplicationBase.NavigationController.ActivPage();
-                    // GoBack runs before the popup is created, so the popup appears on top of
+                    // GoBack runs before the current page is read, so the popup appears on top of
                     // whatever page is active afterwards.
                     if (needGoBack)
                         ApplicationBase.NavigationController.GoBack();
+                    if (pageForAioPopup == PageForAioPopup.CurrentPage)
+                        pageBase = ApplicationBase.NavigationController.ActivPage();
                     if (ApplicationBase.Current.ShowGetFullVersionAllInOnePopup)
                         ShowAllInOneBanner(null, false, pageBase);
                 }

@@ -75,8 +75,9 @@ namespace Assets.CyneTec.Unity3D.MoreGames
       var appsData = GetAllApps();
       var appData = appsData.Find(a => a.ShortName == appShortName);
 
-      // An empty build name, or a build the app has no record for, gives an empty id.
-      if (string.IsNullOrEmpty(buildName) || !appData.StoreDatas.ContainsKey(buildName))
+      // An app not in the catalogue, an empty build name, or a build the app has no record for,
+      // gives an empty id.
+      if (appData == null || string.IsNullOrEmpty(buildName) || !appData.StoreDatas.ContainsKey(buildName))
         return string.Empty;
 
       var data = appData.StoreDatas[buildName];
@@ -171,8 +172,8 @@ namespace Assets.CyneTec.Unity3D.MoreGames
         storeAppnames = byRaletions.Invoke(appData.StoreDatas[store]);
 
       // The store's own list wins only when it is non-empty. For example, a store list of [] falls
-      // back to the default list.
-      List<string> useAppNames = storeAppnames != null && storeAppnames.Count > 0 ? storeAppnames : defaultAppNames;
+      // back to the default list, and no list at all gives an empty result.
+      List<string> useAppNames = storeAppnames != null && storeAppnames.Count > 0 ? storeAppnames : defaultAppNames ?? new List<string>();
 
       List<AppBuildData> result = new List<AppBuildData>();
 
@@ -214,24 +215,29 @@ namespace Assets.CyneTec.Unity3D.MoreGames
     }
 
     /// <summary>
-    /// Icon order: default record, then the full build, then the free build.
+    /// Icon order: default record, then the full build, then the free build; null when none has
+    /// one.
     /// </summary>
     private static string GetIcon(AppData appData, string fullVersionName, string freeVersionName)
     {
       if (!string.IsNullOrEmpty(appData.DefaultData.Icon))
         return appData.DefaultData.Icon;
-      if (appData.StoreDatas.ContainsKey(fullVersionName) && !string.IsNullOrEmpty(appData.StoreDatas[fullVersionName].Icon))
+      if (!string.IsNullOrEmpty(fullVersionName) && appData.StoreDatas.ContainsKey(fullVersionName) && !string.IsNullOrEmpty(appData.StoreDatas[fullVersionName].Icon))
         return appData.StoreDatas[fullVersionName].Icon;
-      return appData.StoreDatas[freeVersionName].Icon;
+      if (!string.IsNullOrEmpty(freeVersionName) && appData.StoreDatas.ContainsKey(freeVersionName))
+        return appData.StoreDatas[freeVersionName].Icon;
+      return null;
     }
 
     private static string GetName(AppData appData, string fullVersionName, string freeVersionName)
     {
       if (!string.IsNullOrEmpty(appData.DefaultData.Name))
         return appData.DefaultData.Name;
-      if (appData.StoreDatas.ContainsKey(fullVersionName) && !string.IsNullOrEmpty(appData.StoreDatas[fullVersionName].Name))
+      if (!string.IsNullOrEmpty(fullVersionName) && appData.StoreDatas.ContainsKey(fullVersionName) && !string.IsNullOrEmpty(appData.StoreDatas[fullVersionName].Name))
         return appData.StoreDatas[fullVersionName].Name;
-      return appData.StoreDatas[freeVersionName].Name;
+      if (!string.IsNullOrEmpty(freeVersionName) && appData.StoreDatas.ContainsKey(freeVersionName))
+        return appData.StoreDatas[freeVersionName].Name;
+      return null;
     }
 
     /// <summary>

@@ -34,9 +34,10 @@ namespace Assets.CyneTec.Unity3D.Promotions
             allCorrectPromos.AddRange(litePromos.Values);
 
             var nativePlugin = new NativePluginFactory().GetNativePlugin();
-            // A promo counts as installed when either its full or its free version is on the
-            // device, so both ids are checked together.
-            var notInstalled = promoList.Where(promo =>
+            // Promos without store data for either build are left out. A promo counts as installed
+            // when either its full or its free version is on the device, so both ids are checked
+            // together.
+            var notInstalled = promoList.Where(promo => fullPromos.ContainsKey(promo) || litePromos.ContainsKey(promo)).Where(promo =>
             {
                 var fullPromoId = AppData.GetFullVersionId(promo);
                 var fullLitePromoId = AppData.GetFreeVersionId(promo);

@@ -152,12 +152,13 @@ namespace Assets.CyneTec.Unity3D.ResourcesHelpers
 
         /// <summary>
         /// Turns an asset path such as "Assets/Resources/UI/Bg.png" into the Resources path
-        /// "UI/Bg". Only the first "Resources" folder counts, and the path must use '/' separators.
+        /// "UI/Bg". Only the first "Resources" folder counts; '/' and '\' both separate folders, as
+        /// the directory name comes back with '\' on Windows.
         /// </summary>
         public void UpdatePathForLoad()
         {
             string directory = Path.GetDirectoryName(FullPath);
-            List<string> dirs = directory.Split('/').ToList();
+            List<string> dirs = directory.Split('/', '\\').ToList();
 
             if (!dirs.Contains("Resources"))
             {

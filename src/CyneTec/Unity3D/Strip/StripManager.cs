@@ -125,8 +125,10 @@ namespace Assets.CyneTec.Unity3D.Strip
         /// </summary>
         public void RemoveAllItems()
         {
-            // Destroys Strip's children only; Items keeps its entries.
+            // Destroys Strip's children and forgets them, so the layout and border checks no longer
+            // reach them.
             Strip.RemoveAllChild();
+            Items.Clear();
         }
 
         /// <summary>
