@@ -35,6 +35,13 @@ namespace Assets.CyneTec.Unity3D.Popup
 		    base.Update();
 		}
 
+		protected override void DisableTouches()
+		{
+			// Update no longer follows the input, so OK stays off while the pop-up closes.
+			BlockOkButtonIfEmpty = false;
+			base.DisableTouches();
+		}
+
 		public void SetPlaceholder(string text)
 		{
 			Input.defaultText = text;

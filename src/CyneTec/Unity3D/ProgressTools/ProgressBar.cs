@@ -27,6 +27,7 @@ namespace Assets.CyneTec.Unity3D.ProgressTools
             // Clears children before validating, so an invalid ItemsCount still leaves the bar
             // empty rather than showing a stale layout.
             gameObject.RemoveAllChild();
+            _progressItems = null;
 
             if (ItemsCount <= 0)
             {
@@ -164,7 +165,8 @@ namespace Assets.CyneTec.Unity3D.ProgressTools
         /// </summary>
         public void FillProgress(float progress, bool animateNewItems = true)
         {
-            // Does nothing before DrawProgressItems has run or while the bar is inactive.
+            // Does nothing before DrawProgressItems has drawn the items, after DestroyProgress, or
+            // while the bar is inactive.
             if (_progressItems == null || !gameObject.activeSelf)
             {
                 return;
@@ -228,6 +230,7 @@ namespace Assets.CyneTec.Unity3D.ProgressTools
         public void DestroyProgress()
         {
             gameObject.RemoveAllChild();
+            _progressItems = null;
         }
     }
 }

@@ -34,6 +34,9 @@ namespace Assets.CyneTec.Unity3D.HandHint.Tap
         public override void Play()
         {
             IsAnimating = true;
+            // A move still running from an earlier Play is dropped, as in Stop.
+            if (_moveStoryboard != null)
+                Destroy(_moveStoryboard);
             UpdateTargetPosition();
             UpdateInitPosition();
             UpdatePosition(transform.parent, InitPosition);
