@@ -252,6 +252,19 @@ public class LibraryTests : IDisposable
         Assert.Equal("3", balloon.Seconds.spriteName);
         run.Do("wait 3");
         Assert.True(balloon == null && button.transform.localScale.x == 1);
+        // Held while another button is pressed: the banner moves there, and the first button gets its own scale back.
+        var other = Scene.Child(button.transform.parent.gameObject, "Other");
+        other.AddComponent<UISprite>();
+        var otherLockable = other.AddComponent<UIButtonLockable>();
+        otherLockable.UseChildLock = otherLockable.ShowBanner = true;
+        run.Do("wait 0.1");
+        button.SendMessage("OnPress", true);
+        run.Do("wait 0.3");
+        other.SendMessage("OnPress", true);
+        button.SendMessage("OnPress", false);
+        other.SendMessage("OnPress", false);
+        run.Do("wait 4");
+        Assert.Equal((1f, 1f), (button.transform.localScale.x, other.transform.localScale.x));
 
         var header = Scene.Prefab<UIChildLockBannerHeader>("HeaderBanner");
         header.gameObject.AddComponent<UIPanel>();

@@ -59,9 +59,14 @@ namespace Assets.CyneTec.Unity3D.ChildLock
         public override void Show(UIButtonLockable button)
         {
             // This is captured before the first zoom-in changes the button scale, and OnDestroy
-            // restores it; a repeated Show on the same button keeps the scale captured first.
+            // restores it; a repeated Show on the same button keeps the scale captured first, and a
+            // move to another button gives the one left its scale back.
             if (button != _currentButton)
             {
+                if (_currentButton != null)
+                {
+                    _currentButton.transform.localScale = _initScaleOfButton;
+                }
                 _initScaleOfButton = button.transform.localScale;
             }
             _currentButton = button;
