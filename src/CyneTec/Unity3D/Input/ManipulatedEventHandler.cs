@@ -4,14 +4,4 @@ namespace Assets.CyneTec.Unity3D.Input
     /// Receives every pointer taking part in one manipulation at once.
     /// </summary>
     public delegate void ManipulatedEventHandler(object sender, System.Collections.Generic.List<Pointer> args);
-
-    /// <summary>
-    /// Phase of a single pointer's contact.
-    /// </summary>
-    public enum PointerActionEnum
-    {
-        Down,
-        Up,
-        Move
-    }
 }
