@@ -8,11 +8,4 @@ namespace Assets.CyneTec.Unity3D.Popup
         Optional,
         Required
     }
-
-    // for analytics.
-    public enum TextPopupType
-    {
-        FullScreenPopup,
-        CenteredPopup
-    }
 }

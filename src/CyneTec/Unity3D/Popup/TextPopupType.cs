@@ -1,0 +1,9 @@
+namespace Assets.CyneTec.Unity3D.Popup
+{
+    // for analytics.
+    public enum TextPopupType
+    {
+        FullScreenPopup,
+        CenteredPopup
+    }
+}
