@@ -38,7 +38,7 @@ namespace Assets.CyneTec.Unity3D.Animations
         {
             if(!IsEnabled) return;
 
-            bool flag = true;
+            bool allStopped = true;
 
             foreach (var animation in this.Children)
             {
@@ -46,13 +46,13 @@ namespace Assets.CyneTec.Unity3D.Animations
                 // therefore detected on the following frame.
                 if (animation.IsEnabled)
                 {
-                    flag = false;
+                    allStopped = false;
                     animation.OnTick(Time.deltaTime);
                 }
             }
 
             // An empty Children list completes on the first Update after Begin.
-            if (flag)
+            if (allStopped)
             {
                 IsEnabled = false;
                 OnCompleted();
