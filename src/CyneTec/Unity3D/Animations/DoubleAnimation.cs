@@ -35,7 +35,7 @@ namespace Assets.CyneTec.Unity3D.Animations
             if (_timeStateSec >= _durationSec)
             {
                 // At or past the end, To itself is returned rather than an eased value.
-                float em = To;
+                float endValue = To;
 
                 if (AutoReverse)
                 {
@@ -54,7 +54,7 @@ namespace Assets.CyneTec.Unity3D.Animations
                     _timeStateSec = 0.0f;
                 }
                
-                return em;
+                return endValue;
             }
 
             return From +

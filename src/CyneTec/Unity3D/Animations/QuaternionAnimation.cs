@@ -37,7 +37,7 @@ namespace Assets.CyneTec.Unity3D.Animations
             if (_timeStateSec >= _durationSec)
             {
                 // At or past the end, To is returned exactly.
-                Quaternion em = To;             
+                Quaternion endValue = To;             
 
                 // Reversing swaps the ends and re-initialises. Unless RepeatForever is set, only
                 // one return trip runs.
@@ -58,7 +58,7 @@ namespace Assets.CyneTec.Unity3D.Animations
                     _timeStateSec = 0.0f;
                 }
 
-                return em;
+                return endValue;
             }
 
             float time = this.EasingFunction.FunctionAndMode(_timeStateSec / _durationSec);

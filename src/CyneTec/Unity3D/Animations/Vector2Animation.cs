@@ -27,7 +27,7 @@ namespace Assets.CyneTec.Unity3D.Animations
             // At or past the end, To is returned exactly rather than an eased value.
             if (_timeStateSec >= _durationSec)
             {
-                Vector2 em = To;
+                Vector2 endValue = To;
 
                 // Reversing swaps the ends and re-initialises. Without RepeatForever, AutoReverse
                 // is cleared, so the animation makes one return trip and then stops.
@@ -47,7 +47,7 @@ namespace Assets.CyneTec.Unity3D.Animations
                     IsEnabled = false;
                     _timeStateSec = 0.0f;
                 }
-                return em;
+                return endValue;
             }
 
             return From +

@@ -27,7 +27,7 @@ namespace Assets.CyneTec.Unity3D.Animations
             if (_timeStateSec >= _durationSec)
             {
                 // Past the end, To itself is returned, so the last frame lands on the target.
-                Vector3 em = To;
+                Vector3 endValue = To;
 
                 if (AutoReverse)
                 {
@@ -48,7 +48,7 @@ namespace Assets.CyneTec.Unity3D.Animations
                     _timeStateSec = 0.0f;
                 }
 
-                return em;
+                return endValue;
             }
 
             return From +

@@ -26,7 +26,7 @@ namespace Assets.CyneTec.Unity3D.Animations
             if (_timeStateSec >= _durationSec)
             {
                 // At or past the end, To is returned exactly.
-                Vector4 em = To;
+                Vector4 endValue = To;
 
                 if (AutoReverse)
                 {
@@ -47,7 +47,7 @@ namespace Assets.CyneTec.Unity3D.Animations
                     _timeStateSec = 0.0f;
                 }
 
-                return em;
+                return endValue;
             }
 
             return From +
