@@ -303,8 +303,8 @@ namespace Assets.CyneTec.Unity3D.Popup
 
         void SettingStretch()
         {
-            var uiStretch1 = PopUpWidget.GetComponent<UIStretch>();
-            uiStretch1.relativeSize = PopupRelativeSize;
+            var popUpStretch = PopUpWidget.GetComponent<UIStretch>();
+            popUpStretch.relativeSize = PopupRelativeSize;
 
 
 

@@ -39,14 +39,14 @@ namespace Assets.CyneTec.Unity3D.HandHint.Swipe
                 // Vertical directions rotate the left-to-right clip by 90 degrees either way
                 // around Z.
                 case UnityEngine.UI.Scrollbar.Direction.BottomToTop:
-                    Vector3 rotation1 = transform.localEulerAngles;
-                    rotation1.z = 90f;
-                    transform.localEulerAngles = rotation1;
+                    Vector3 upRotation = transform.localEulerAngles;
+                    upRotation.z = 90f;
+                    transform.localEulerAngles = upRotation;
                     break;
                 case UnityEngine.UI.Scrollbar.Direction.TopToBottom:
-                    Vector3 rotation2 = transform.localEulerAngles;
-                    rotation2.z = -90f;
-                    transform.localEulerAngles = rotation2;
+                    Vector3 downRotation = transform.localEulerAngles;
+                    downRotation.z = -90f;
+                    transform.localEulerAngles = downRotation;
                     break;
             }
 
