@@ -147,19 +147,19 @@ namespace Assets.CyneTec.Unity3D.Strip
         {
             // Lays items side by side, centre to centre, with the first at 0. E.g. widths 2 and 4
             // put the second at 3.
-            int t = 0;
-            float dec = 0;
+            int itemIndex = 0;
+            float itemX = 0;
             foreach (var item in Items)
             {
-                if (t > 0)
+                if (itemIndex > 0)
                 {
-                    StripItem prev = Items[t - 1];
-                    dec += prev.BoxCollider.size.x * 0.5f + item.BoxCollider.size.x * 0.5f;
+                    StripItem prev = Items[itemIndex - 1];
+                    itemX += prev.BoxCollider.size.x * 0.5f + item.BoxCollider.size.x * 0.5f;
                 }
                 item.transform.parent = Strip.transform;
                 item.transform.localScale = new Vector3(1, 1, 1);
-                item.transform.localPosition = new Vector3(dec, 0, 0);
-                t++;
+                item.transform.localPosition = new Vector3(itemX, 0, 0);
+                itemIndex++;
             }
 
             foreach (var item in Items)
