@@ -40,8 +40,8 @@ namespace Assets.CyneTec.Unity3D.Promotions
             var notInstalled = promoList.Where(promo => fullPromos.ContainsKey(promo) || litePromos.ContainsKey(promo)).Where(promo =>
             {
                 var fullPromoId = AppData.GetFullVersionId(promo);
-                var fullLitePromoId = AppData.GetFreeVersionId(promo);
-                return nativePlugin.CountInstalledApps(new List<string> { fullLitePromoId, fullPromoId }) == 0;
+                var litePromoId = AppData.GetFreeVersionId(promo);
+                return nativePlugin.CountInstalledApps(new List<string> { litePromoId, fullPromoId }) == 0;
             }).ToList();
 
 
@@ -81,10 +81,10 @@ namespace Assets.CyneTec.Unity3D.Promotions
             var textureResource = (Texture2D)Resources.Load(imageResPath);
             popUp.Init(textureResource, 3);
 
-            var buttonLockable = popUp.YesButton.AddComponent<UIButtonLockable>();
-            buttonLockable.UseChildLock = true;
-            buttonLockable.ShowBanner = true;
-            buttonLockable.Click += delegate
+            var yesButton = popUp.YesButton.AddComponent<UIButtonLockable>();
+            yesButton.UseChildLock = true;
+            yesButton.ShowBanner = true;
+            yesButton.Click += delegate
                 {
                     // Yes and Cancel mark the promo as shown so it is skipped next time; Later
                     // does not, so the same promo can come back.
@@ -94,15 +94,15 @@ namespace Assets.CyneTec.Unity3D.Promotions
                     UnityEngine.Application.Quit();
                 };
 
-            var laterButtonSimple = popUp.LaterButton.AddComponent<UIButtonSimple>();
-            laterButtonSimple.Click += delegate
+            var laterButton = popUp.LaterButton.AddComponent<UIButtonSimple>();
+            laterButton.Click += delegate
                 {
                     Debug.Log("quit");
                     UnityEngine.Application.Quit();
                 };
 
-            var buttonSimple = popUp.CancelButton.AddComponent<UIButtonSimple>();
-            buttonSimple.Click += delegate
+            var cancelButton = popUp.CancelButton.AddComponent<UIButtonSimple>();
+            cancelButton.Click += delegate
                 {
                     ApplicationBase.Options.MarkPromoAsShown(promo);
                     Debug.Log("quit");
