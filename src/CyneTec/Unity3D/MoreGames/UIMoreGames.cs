@@ -122,10 +122,10 @@ namespace Assets.CyneTec.Unity3D.MoreGames
     {
       var item = NGUITools.AddChild(ItemsList.gameObject, ItemPrefab);
       item.name = "Item " + itemIndex;
-      var mgi = item.GetComponent<UIMoreGamesItem>();
-      mgi.SetLabel(app.Name.WordWrap(60));
-      mgi.SetIcon(app.Icon);
-      mgi.SetLink(app.Id);
+      var moreGamesItem = item.GetComponent<UIMoreGamesItem>();
+      moreGamesItem.SetLabel(app.Name.WordWrap(60));
+      moreGamesItem.SetIcon(app.Icon);
+      moreGamesItem.SetLink(app.Id);
 
       if (isLast)
       {
@@ -140,8 +140,8 @@ namespace Assets.CyneTec.Unity3D.MoreGames
     {
       var header = NGUITools.AddChild(ItemsList.gameObject, HeaderPrefab);
       header.name = "Header " + itemIndex + ". " + text;
-      var mgh = header.GetComponent<UIMoreGamesHeader>();
-      mgh.SetLable(text);
+      var moreGamesHeader = header.GetComponent<UIMoreGamesHeader>();
+      moreGamesHeader.SetLable(text);
     }
 
     /// <summary>
@@ -150,8 +150,8 @@ namespace Assets.CyneTec.Unity3D.MoreGames
     private void AddEmptySpace()
     {
       var header = NGUITools.AddChild(ItemsList.gameObject, HeaderPrefab);
-      var mgh = header.GetComponent<UIMoreGamesHeader>();
-      mgh.SetLable(string.Empty);
+      var moreGamesHeader = header.GetComponent<UIMoreGamesHeader>();
+      moreGamesHeader.SetLable(string.Empty);
       var sprite = header.GetComponentInChildren<UISprite>();
       sprite.alpha = 0;
     }
