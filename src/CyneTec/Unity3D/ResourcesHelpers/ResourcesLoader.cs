@@ -183,7 +183,7 @@ namespace Assets.CyneTec.Unity3D.ResourcesHelpers
         {
             if (TargetTexture != null)
             {
-                TargetTexture.mainTexture = (Texture)null;
+                TargetTexture.mainTexture = null;
             }
             if (TargetSprite != null)
             {
