@@ -22,8 +22,7 @@ namespace Assets.CyneTec.Unity3D.HandHint
             hintObject.transform.localScale = Vector3.one;
             hintObject.transform.localPosition = Vector3.zero;
             // The prefab root is instantiated, so the hint is looked up among its children.
-            T hint = hintObject.GetComponentInChildren<T>();
-            return hint;
+            return hintObject.GetComponentInChildren<T>();
         }
     }
 }

@@ -130,9 +130,7 @@ namespace Assets.CyneTec.Unity3D.MoreGames
       var currApp = ApplicationBase.Current.ShortName;
       var store = ApplicationBase.Current.BuildName;
 
-      var apps = GetApps(currApp, store, a => a.RelatedApps);
-
-      return apps;
+      return GetApps(currApp, store, a => a.RelatedApps);
     }
 
     public static IEnumerable<AppBuildData> GetOtherApps()
@@ -140,9 +138,7 @@ namespace Assets.CyneTec.Unity3D.MoreGames
       var currApp = ApplicationBase.Current.ShortName;
       var store = ApplicationBase.Current.BuildName;
 
-      var apps = GetApps(currApp, store, a => a.OtherApps);
-
-      return apps;
+      return GetApps(currApp, store, a => a.OtherApps);
     }
 
     /// <summary>

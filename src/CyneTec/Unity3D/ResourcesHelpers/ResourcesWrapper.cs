@@ -54,8 +54,7 @@ namespace Assets.CyneTec.Unity3D.ResourcesHelpers
             // the center and there is 1 pixel per unit.
             var texture = Load(path) as Texture2D;
 
-            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1f);
-            return sprite;
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 1f);
         }
 
 
