@@ -387,12 +387,12 @@ namespace Assets.CyneTec.Unity3D.Strip
 
             foreach (var cTarget in Items)
             {
-                var newCategPosition = cTarget.transform.position + offset;
-                if (Vector3.Distance(newCategPosition, AutoCorrectingPoint.position) < Mathf.Abs(nearestDistance))
+                var newItemPosition = cTarget.transform.position + offset;
+                if (Vector3.Distance(newItemPosition, AutoCorrectingPoint.position) < Mathf.Abs(nearestDistance))
                 {
-                    if (IsNewPositionAtCorrectSide(nearestDirection, newCategPosition) || !isDirectionKnowed)
+                    if (IsNewPositionAtCorrectSide(nearestDirection, newItemPosition) || !isDirectionKnowed)
                     {
-                        nearestDistance = newCategPosition.x - AutoCorrectingPoint.position.x;
+                        nearestDistance = newItemPosition.x - AutoCorrectingPoint.position.x;
                         isDistanceAccessed = true;
                     }
                 }
@@ -406,11 +406,11 @@ namespace Assets.CyneTec.Unity3D.Strip
             return new Vector3(-nearestDistance, 0);
         }
 
-        private bool IsNewPositionAtCorrectSide(Scrollbar.Direction direction, Vector3 newCategPosition)
+        private bool IsNewPositionAtCorrectSide(Scrollbar.Direction direction, Vector3 newItemPosition)
         {
             return direction == Scrollbar.Direction.LeftToRight
-                ? newCategPosition.x > AutoCorrectingPoint.position.x
-                : newCategPosition.x < AutoCorrectingPoint.position.x;
+                ? newItemPosition.x > AutoCorrectingPoint.position.x
+                : newItemPosition.x < AutoCorrectingPoint.position.x;
         }
 
         /// <summary>
