@@ -209,9 +209,9 @@ public class MakeWordsPage : RewardablePageBase
   private void BlockAllTouches(bool value)
   {
     SubmitButton.enabled = !value;
-    var widget = ThingPicture.collider;
-    var widget1 = ThingPictureAssistant.collider;
-    widget.enabled = widget1.enabled = !value;
+    var pictureCollider = ThingPicture.collider;
+    var assistantCollider = ThingPictureAssistant.collider;
+    pictureCollider.enabled = assistantCollider.enabled = !value;
     if (value)
     {
       _cubesManager.DisableTouchOfCubes();

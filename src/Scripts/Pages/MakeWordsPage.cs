@@ -344,10 +344,10 @@ namespace Assets.Scripts.Pages
 		private List<MakeWordTask> GetTasksWithWordLength(ushort wordLength)
 		{
 			// Takes every task whose word has exactly this length, in random order.
-			List<MakeWordTask> res = ListWords.MakeWordTasks.Where(w => w.Word.Length == wordLength).ToList();
-			res.Shuffle();
+			List<MakeWordTask> tasks = ListWords.MakeWordTasks.Where(w => w.Word.Length == wordLength).ToList();
+			tasks.Shuffle();
 
-			return res;
+			return tasks;
 		}
 
 		private void InitGameData()
@@ -362,11 +362,11 @@ namespace Assets.Scripts.Pages
 		private void ScaleContainerWidget()
 		{
 			float scale;
-			float inputRatio = (float)Screen.width / Screen.height;
+			float screenRatio = (float)Screen.width / Screen.height;
 			float initRatio = InitScreenSize.x/InitScreenSize.y;
 			// Wider screens than the reference 800x480 fit by height, others by width; at
 			// 1600x960, 1.2 * 960 / 480 = 2.4.
-			if (inputRatio > initRatio)
+			if (screenRatio > initRatio)
 			{
 				// Init on height
 				scale = InitScale * Screen.height / InitScreenSize.y;
