@@ -109,10 +109,10 @@ namespace Assets.Scripts.Pages
 
             // Removes every DispatcherTimer on this object so that none fires after the page is
             // left.
-            var components = gameObject.GetComponents<DispatcherTimer>();
-            foreach (var c in components)
+            var timers = gameObject.GetComponents<DispatcherTimer>();
+            foreach (var timer in timers)
             {
-                Destroy(c);    
+                Destroy(timer);    
             }
         }
 
@@ -210,10 +210,10 @@ namespace Assets.Scripts.Pages
 
         #region <<< Voices >>>
 
-        private void VoiceIntroductionToFind(TimeSpan delayMillisec, Action onComplete)
+        private void VoiceIntroductionToFind(TimeSpan delay, Action onComplete)
         {
             Debug.Log("Word To Find: " + _dataSource.RightWord);
-            Application.MediaPlayer.PlaySoundsLine(delayMillisec, onComplete,
+            Application.MediaPlayer.PlaySoundsLine(delay, onComplete,
                 SoundsPrefix + IntroSoundsToFind[_voiceToFindIndex],
                 WordSoundPrefix + _dataSource.RightWord);
             // Cycles through IntroSoundsToFind: intro2, intro4, intro2, and so on.
@@ -225,9 +225,9 @@ namespace Assets.Scripts.Pages
             }
         }
 
-        private void VoiceReminderToFind(TimeSpan delayMillisec, Action onComplete)
+        private void VoiceReminderToFind(TimeSpan delay, Action onComplete)
         {
-            Application.MediaPlayer.PlaySoundsLine(delayMillisec, () =>
+            Application.MediaPlayer.PlaySoundsLine(delay, () =>
             {
                 if (onComplete != null)
                 {
