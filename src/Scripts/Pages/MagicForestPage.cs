@@ -489,15 +489,15 @@ namespace Assets.Scripts.Pages
 
         private void ShowWelcomeScene()
         {
-            var dt = gameObject.AddComponent<DispatcherTimer>();
-            dt.IntervalMilliseconds = 1000;
+            var welcomeTimer = gameObject.AddComponent<DispatcherTimer>();
+            welcomeTimer.IntervalMilliseconds = 1000;
             // The timer destroys itself on its first tick, so Tommy appears once, 1 s after start.
-            dt.Tick += (sender, args) =>
+            welcomeTimer.Tick += (sender, args) =>
             {
                 Tommy.Appear(PlayWelcomeIntro);
-                Destroy(dt);
+                Destroy(welcomeTimer);
             };
-            dt.Begin();
+            welcomeTimer.Begin();
         }
 
         private void PlayWelcomeIntro()
@@ -604,21 +604,21 @@ namespace Assets.Scripts.Pages
             {
                 // A copy is needed because a for-loop variable is shared by all closures. Without
                 // it, every tick would read i == PotsCount and index past the arrays.
-                int localI = i;
+                int rockIndex = i;
                 var dispTimer = gameObject.AddComponent<DispatcherTimer>();
                 dispTimer.IntervalMilliseconds = 1000;
                 dispTimer.Tick += (sender, args) =>
                 {
                     if (removeLetters)
                     {
-                        Rocks[localI].RotateAndRemoveLetter(null);
+                        Rocks[rockIndex].RotateAndRemoveLetter(null);
                     }
                     else
                     {
-                        Rocks[localI].RotateAndSetLetter(_magicForestDataSource.Letters[localI],
+                        Rocks[rockIndex].RotateAndSetLetter(_magicForestDataSource.Letters[rockIndex],
                             () =>
                             {
-                                Rocks[localI].SetLetterAndRockToInitPose();
+                                Rocks[rockIndex].SetLetterAndRockToInitPose();
                                 // Rock touches come back as each rock finishes turning. With
                                 // removeLetters they stay off, as they should while pots are
                                 // poured.
