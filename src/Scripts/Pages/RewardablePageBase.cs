@@ -150,10 +150,10 @@ namespace Assets.Scripts.Pages
             }
 
             _pieceId = GetPieceId();
-			bool already = (_pieceId == "-1");
+			bool allPiecesInstalled = (_pieceId == "-1");
 			// With all pieces already installed, tracking continues only until one reminder has
 			// been shown.
-			if (already && !(_areadyGotRemindersCount < 1))
+			if (allPiecesInstalled && !(_areadyGotRemindersCount < 1))
             {
                 return false;
             }
@@ -321,9 +321,9 @@ namespace Assets.Scripts.Pages
 		{
 			// Keeps the first and last page, removing everything between, so the last page sits
 			// directly over the first.
-			for (int q = NavigationController.Pages.Count - 2; q >= 1; q--)
+			for (int pageIndex = NavigationController.Pages.Count - 2; pageIndex >= 1; pageIndex--)
 			{
-                NavigationController.Pages.RemoveAt(q);
+                NavigationController.Pages.RemoveAt(pageIndex);
 			}
 			NavigationController.CurrentPageIndex = NavigationController.Pages.Count - 1;
 		}
