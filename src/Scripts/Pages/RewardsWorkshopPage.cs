@@ -35,10 +35,10 @@ namespace Assets.Scripts.Pages {
                     _dataSource.AttachNewPart(_newPartId);
                 }
 
-                int rewardPageIndex = _dataSource.SerialIndexOfReward(_dataSource.RewardInWorkshop.Id);
+                int rewardIndex = _dataSource.SerialIndexOfReward(_dataSource.RewardInWorkshop.Id);
                 // The reward number in the event is one-based, so serial index 0 is logged as
                 // "reward_#1".
-                FlurryAgent.Instance.logEvent("reward_#" + (rewardPageIndex + 1) + "_piece_#" + _newPartId + "_installed");
+                FlurryAgent.Instance.logEvent("reward_#" + (rewardIndex + 1) + "_piece_#" + _newPartId + "_installed");
 
                 UpdateView();
                 // Id and assembled state are read after the part is attached, so a reward finished

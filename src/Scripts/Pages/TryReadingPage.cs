@@ -231,10 +231,10 @@ public class TryReadingPage : RewardablePageBase {
   /// animals.
   /// </summary>
   private SkateAnimal[] GetCurrentAnimals(SkateAnimal currentAnimal) {
-    List<SkateAnimal> list = new List<SkateAnimal>(_tasksAnimals);
-    list.Remove(currentAnimal);
-    list.Shuffle();
-    IList<SkateAnimal> answers = new List<SkateAnimal>{ currentAnimal, list[0], list[1], list[2] };
+    List<SkateAnimal> others = new List<SkateAnimal>(_tasksAnimals);
+    others.Remove(currentAnimal);
+    others.Shuffle();
+    IList<SkateAnimal> answers = new List<SkateAnimal>{ currentAnimal, others[0], others[1], others[2] };
     answers.Shuffle();
     return answers.ToArray();
   }
