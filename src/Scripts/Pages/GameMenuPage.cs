@@ -129,8 +129,7 @@ namespace Assets.Scripts.Pages
                 (standardAspectRatio - maxAspectRatio);
             double b = minContainerOffsetAtStandardResolution -
                        k*standardAspectRatio;
-            var expectedOffset = (float) (k*Camera.main.aspect + b);
-            return expectedOffset;
+            return (float) (k*Camera.main.aspect + b);
         }
 
         private void MakeGarageButtonVisibleIfNeed()
