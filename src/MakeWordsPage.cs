@@ -283,11 +283,11 @@ public class MakeWordsPage : RewardablePageBase
     // is relatively wider, so height limits it: 768/480 = 1.6.
     if (containerAspectRation > displayAspectRation)
     {
-      coefficient = (float)Screen.width / GameObjectsContainerSize.x;
+      coefficient = Screen.width / GameObjectsContainerSize.x;
     }
     else
     {
-      coefficient = (float)Screen.height / GameObjectsContainerSize.y;
+      coefficient = Screen.height / GameObjectsContainerSize.y;
     }
 
     GameObjectsContainerWidget.transform.localScale = new Vector3(coefficient, coefficient, coefficient);
