@@ -241,16 +241,16 @@ namespace Assets.Pages
             // RotateCubeAnimation as (current, 0). When the tilt reads above 180 the end becomes
             // 360 instead, so 350 animates to 360. The int cast drops the fraction, so the start
             // can jump by less than a degree.
-            int fromAngleX = 0;
-            int toAngleX = (int)(AngleX);
-            int diffAngleX = fromAngleX - toAngleX;
+            int toAngleX = 0;
+            int fromAngleX = (int)(AngleX);
+            int diffAngleX = toAngleX - fromAngleX;
             if (diffAngleX <= -180)
             {
-                fromAngleX += 360;
+                toAngleX += 360;
             }
             else if (diffAngleX >= 180)
             {
-                toAngleX += 360;
+                fromAngleX += 360;
             }
 
             int toAngleY = _facesAnglesMap[faceName];
@@ -267,7 +267,7 @@ namespace Assets.Pages
                 fromAngleY += 360;
             }
  
-            RotateCubeAnimation(toAngleX, fromAngleX, fromAngleY, toAngleY, 200, () =>
+            RotateCubeAnimation(fromAngleX, toAngleX, fromAngleY, toAngleY, 200, () =>
             {
                 if (Rotated != null) Rotated(this, EventArgs.Empty);
             });
