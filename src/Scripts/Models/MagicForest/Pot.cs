@@ -161,7 +161,7 @@ namespace Assets.Scripts.Models.MagicForest
             {
                 BeginTime = -timeOffset,
                 Duration = duration,
-                From = (Vector3) transform.localPosition,
+                From = transform.localPosition,
                 To = point
             };
             animation.Tick +=

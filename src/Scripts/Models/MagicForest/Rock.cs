@@ -205,7 +205,7 @@ namespace Assets.Scripts.Models.MagicForest
             var animation = new Vector3Animation
             {
                 Duration = TimeSpan.FromMilliseconds(500),
-                From = (Vector3)LetterLabel.transform.localPosition,
+                From = LetterLabel.transform.localPosition,
                 To = Vector3.zero
             };
             animation.Tick +=
