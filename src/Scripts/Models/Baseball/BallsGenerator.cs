@@ -97,8 +97,7 @@ namespace Assets.Scripts.Models.Baseball
             if (_currentPointIndex >= PointsToThrowIn.Length)
                 _currentPointIndex = 0;
 
-            var pointToThrow = PointsToThrowIn[_currentPointIndex];
-            return pointToThrow;
+            return PointsToThrowIn[_currentPointIndex];
         }
     }
 }

@@ -339,8 +339,7 @@ namespace Assets.Scripts.Models.MagicForest
 
         private void UnificateColorOfWord()
         {
-            var blueColor = _letterBlueColor;
-            FirstPartOfWord.color = SuffixPartOfWord.color = blueColor;
+            FirstPartOfWord.color = SuffixPartOfWord.color = _letterBlueColor;
         }
         
         /// <summary>
@@ -349,9 +348,8 @@ namespace Assets.Scripts.Models.MagicForest
         /// </summary>
         public void AttachFirstPartOfWord(string firstPartOfWord)
         {
-            var partOfWord = firstPartOfWord;
-            Word = partOfWord + _suffixPart;
-            FirstPartOfWord.text = partOfWord;
+            Word = firstPartOfWord + _suffixPart;
+            FirstPartOfWord.text = firstPartOfWord;
             FirstPartOfWord.color = _letterBlueColor;
             if (firstPartOfWord.Length >= 2)
             {

@@ -310,8 +310,7 @@ namespace Assets.Scripts.Models.Rewards
                     ids.Add(rewardModel.Id);
             }
 
-            JSONObject json = new JSONObject { { "ids", ids } };
-            return json;
+            return new JSONObject { { "ids", ids } };
         }
         public void ResetAllRewards()
         {

@@ -357,8 +357,7 @@ namespace Assets.Scripts.Models.Rocket
 
             foreach (var crumblePart in CrumbleParts)
             {
-                var clear = new Color(1, 1, 1, 0);
-                crumblePart.color = clear;
+                crumblePart.color = new Color(1, 1, 1, 0);
             }
 
             CrumbleAnimationPlay(true);
@@ -377,8 +376,7 @@ namespace Assets.Scripts.Models.Rocket
             Application.MediaPlayer.StopSoundEffect(EngineWorkingSound);
             foreach (var crumblePart in CrumbleParts)
             {
-                var clear = new Color(1, 1, 1, 1);
-                crumblePart.color = clear;
+                crumblePart.color = new Color(1, 1, 1, 1);
                 crumblePart.rigidbody2D.isKinematic = false;
                 crumblePart.GetComponent<UIAnchor>().enabled = false;
                 crumblePart.rigidbody2D.AddForce(_crumblePars[Array.IndexOf(CrumbleParts, crumblePart)].Force);
