@@ -121,10 +121,10 @@ namespace Assets.Scripts.Models.Baseball
                     From = 1
                 };
 
-            animation.Tick += args =>
+            animation.Tick += value =>
                 {
                     // The z scale is always set to 0 here.
-                    gameObject.transform.localScale = new Vector3((float) args, (float) args);
+                    gameObject.transform.localScale = new Vector3((float) value, (float) value);
                 };
 
             var storyboard = gameObject.AddComponent<Storyboard>();

@@ -42,14 +42,14 @@ namespace Assets.Scripts.Models.Baseball
         private void ThrowForcesCalculation()
         {
             // Horizontal force scales with screen width over 800 and root scale over its default;
-            // at 1600 px with the default root, x = 2 and forces become (-48, 25) and (48, 25).
+            // at 1600 px with the default root, horizontalScale = 2 and forces become (-48, 25) and (48, 25).
             // Vertical force is never scaled.
-            var x = (1f * UnityEngine.Screen.width / _defaultScreenSize.x) *
+            var horizontalScale = (1f * UnityEngine.Screen.width / _defaultScreenSize.x) *
                     (NGUITools.GetRoot(gameObject).transform.localScale.x / DefultRootScale);
             _scaledThrowForces = new Vector2[_defaultThrowForces.Length];
             for (int i = 0; i < _defaultThrowForces.Length; i++)
             {
-                _scaledThrowForces[i] = new Vector2(_defaultThrowForces[i].x * x, _defaultThrowForces[i].y);
+                _scaledThrowForces[i] = new Vector2(_defaultThrowForces[i].x * horizontalScale, _defaultThrowForces[i].y);
             }
         }
 

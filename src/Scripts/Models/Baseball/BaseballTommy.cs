@@ -35,11 +35,11 @@ namespace Assets.Scripts.Models.Baseball
 
         private void Awake()
         {
-            var w = gameObject.GetComponent<UIWidget>();
+            var widget = gameObject.GetComponent<UIWidget>();
             // Starts off-screen left: the view's left edge (orthographicSize * aspect) minus a
             // quarter of the widget's width. Size 1, aspect 1.6667 and width 0.8 give x = -1.867.
             _initPosition = new Vector2(-(Camera.main.orthographicSize * Camera.main.aspect) -
-                                        Math.Abs(w.worldCorners[0].x - w.worldCorners[3].x) / 4,
+                                        Math.Abs(widget.worldCorners[0].x - widget.worldCorners[3].x) / 4,
                                         0);
 
             _isTouchOnTommy = false;

@@ -101,7 +101,7 @@ namespace Assets.Scripts.Models.LearnToBlend
             if (!storyboard)
                 storyboard = gameObject.AddComponent<Storyboard>();
 
-            storyboard.Completed += (a, b) => completeAction();
+            storyboard.Completed += (sender, args) => completeAction();
 
             storyboard.Children.Add(animation);
 

@@ -143,9 +143,9 @@ namespace Assets.Scripts.Models.LearnToBlend
 
             animation.Tick += value =>
                 {
-                    var resValue = gameObject.transform.localPosition;
-                    resValue.x = (float)value;
-                    gameObject.transform.localPosition = resValue;
+                    var position = gameObject.transform.localPosition;
+                    position.x = (float)value;
+                    gameObject.transform.localPosition = position;
 
                     // Only the first three letters are checked, so Letters needs at least three
                     // entries or indexing throws. At most one letter lights per tick.
@@ -155,7 +155,7 @@ namespace Assets.Scripts.Models.LearnToBlend
 
                         // The turtle's x is scaled by 1.1 before the test. For a letter 100 wide
                         // centred at 250 (left edge 200), it lights once x passes about 182.
-                        if ((44 / 40.0f) * resValue.x  >
+                        if ((44 / 40.0f) * position.x  >
                             letter.transform.localPosition.x - letter.LetterWidget.width / 2.0f)
                         {
                             letter.HightlightLetterAndSay(sayLetterSeparated);
@@ -168,7 +168,7 @@ namespace Assets.Scripts.Models.LearnToBlend
                     if (_currentCheckButton > 0)
                     {
                         var letter = Letters[_currentCheckButton - 1];
-                        if(resValue.x > letter.transform.localPosition.x + Letter.Frame.x / 4.0f)
+                        if(position.x > letter.transform.localPosition.x + Letter.Frame.x / 4.0f)
                         {
                             Letters[_currentCheckButton - 1].Dehightlight();
                         }

@@ -201,17 +201,17 @@ namespace Assets.Scripts.Models.MagicForest
 
         public void ClearAllFireworks()
         {
-            foreach (ParticleSystem fw in RealFireworks)
+            foreach (ParticleSystem firework in RealFireworks)
             {
-                fw.Clear(true);
+                firework.Clear(true);
             }
         }
 
         private void StopAllFireworks()
         {
-            foreach (ParticleSystem fw in RealFireworks)
+            foreach (ParticleSystem firework in RealFireworks)
             {
-                fw.enableEmission = false;
+                firework.enableEmission = false;
             }
         }
     }

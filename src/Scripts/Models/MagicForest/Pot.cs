@@ -259,9 +259,9 @@ namespace Assets.Scripts.Models.MagicForest
             };
 
             animation.Tick +=
-                (args) =>
+                (value) =>
                 {
-                    var scale = (float) args;
+                    var scale = (float) value;
                     SuffixPartOfWord.transform.localScale = new Vector3(scale, scale);
                 };
             var storyboard = gameObject.AddComponent<Storyboard>();

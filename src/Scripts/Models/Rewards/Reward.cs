@@ -40,7 +40,7 @@ namespace Assets.Scripts.Models.Rewards
         {
             TargetPart.AttachedToDestination += AttachToTarget;
             // Once the child starts dragging, the hint has done its job, so it is stopped.
-            TargetPart.DragBegan += (sender, obj) =>
+            TargetPart.DragBegan += (sender, args) =>
                                      StopHindHand();
         }
 
@@ -118,11 +118,11 @@ namespace Assets.Scripts.Models.Rewards
             {
                 // Part positions are in contour units. x is measured from the outline's centre and
                 // y with no offset. Example: ContourSize (400,300), Position (100,150), outline
-                // 800x600 gives v (0.25,0.5) and a local position of (-200,300).
-                var v = new Vector2(part.Position.x/_currentReward.ContourSize.x,
+                // 800x600 gives relativePosition (0.25,0.5) and a local position of (-200,300).
+                var relativePosition = new Vector2(part.Position.x/_currentReward.ContourSize.x,
                                     part.Position.y/_currentReward.ContourSize.y);
-                PlacesParts[index].gameObject.transform.localPosition = new Vector3((v.x)*Outline.width - 0.5f * Outline.width,
-                            					(v.y)*Outline.height);
+                PlacesParts[index].gameObject.transform.localPosition = new Vector3((relativePosition.x)*Outline.width - 0.5f * Outline.width,
+                            					(relativePosition.y)*Outline.height);
                 ResourcesWrapper.UnloadAsset(Parts[index].mainTexture);
                 Parts[index].mainTexture = ResourcesWrapper.Load(rewardImagesPath + "/" + part.ImageName, TextureFormat.RGBA32, FilterMode.Bilinear) as Texture2D;
                 Parts[index].gameObject.SetActive(part.IsInstalled && noDrawPartId != part.Id);

@@ -211,13 +211,13 @@ namespace Assets.Scripts.Models.Rewards
             JSONArray data = JSONArray.Parse(dataString);
             foreach (JSONValue rewardData in data)
             {
-                var obj = rewardData.Obj;
-                string id = obj["id"].Str;
+                var rewardObject = rewardData.Obj;
+                string id = rewardObject["id"].Str;
                 RewardModel model = _allRewards.FirstOrDefault(reward => reward.Id == id);
                 if (model == null)
                     continue;
 
-                JSONArray rewardParts = obj[AssembleInfoJsonTag].Array;
+                JSONArray rewardParts = rewardObject[AssembleInfoJsonTag].Array;
                 foreach (JSONValue rewardPart in rewardParts)
                 {
                     string partId = rewardPart.Obj["id"].Str;

@@ -132,7 +132,7 @@ namespace Assets.Scripts.Models.Rocket
                 return;
 
             var place = PlacesParts[_rocketPartWaitsBuildIndex].transform.localPosition;
-            var part = Parts.FirstOrDefault(_ => _.SequenceId == _rocketPartWaitsBuildIndex);
+            var part = Parts.FirstOrDefault(p => p.SequenceId == _rocketPartWaitsBuildIndex);
 
             // It snaps when it is within 70 local units of its place and is draggable.
             if ((part.transform.localPosition - place).magnitude < 70 &&
@@ -406,9 +406,9 @@ namespace Assets.Scripts.Models.Rocket
             };
             story.Children.Add(animation);
 
-            animation.Tick += delegate(object args)
+            animation.Tick += delegate(object value)
             {
-                var val = (float) args;
+                var val = (float) value;
                 SmokeParticle.startColor = new Color(val*0.6f, val*0.6f, val*0.6f, val);
             };
 

@@ -117,10 +117,10 @@ namespace Assets.Scripts.Models.Rocket
       get { return RemainTimeBeforeCrumble/_currentTimeBeforeCrumble; }
     }
 
-    protected virtual void OnNormalizedTimeChangedEvent(float obj)
+    protected virtual void OnNormalizedTimeChangedEvent(float normalizedTime)
     {
       Action<float> handler = NormalizedTimeChangedEvent;
-      if (handler != null) handler(obj);
+      if (handler != null) handler(normalizedTime);
     }
 
     protected virtual void OnTimeIsOutEvent()

@@ -126,10 +126,10 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
                 // Other sides run from the apex up to y = Screen.height / 2 and shift sideways by
                 // the rise times tan(angle). For example, with a rise of 100 at 45 degrees the end
                 // is 100 units to the side.
-                Vector2 a1 = new Vector2(_startPoint.x, (Screen.height / 2)) - _startPoint;
-                Vector2 p1 = new Vector2(a1.y * (Mathf.Tan(Mathf.Deg2Rad * _angleLeft)), 0);
+                Vector2 riseLeft = new Vector2(_startPoint.x, (Screen.height / 2)) - _startPoint;
+                Vector2 shiftLeft = new Vector2(riseLeft.y * (Mathf.Tan(Mathf.Deg2Rad * _angleLeft)), 0);
 
-                _debugLineLeft.End = _startPoint + p1 + a1;
+                _debugLineLeft.End = _startPoint + shiftLeft + riseLeft;
             }
 
             
@@ -150,10 +150,10 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
             }
             else
             {
-                Vector2 a2 = new Vector2(_startPoint.x, (Screen.height / 2)) - _startPoint;
-                Vector2 p2 = new Vector2(a2.y * (Mathf.Tan(Mathf.Deg2Rad * _angleRight)), 0);
+                Vector2 riseRight = new Vector2(_startPoint.x, (Screen.height / 2)) - _startPoint;
+                Vector2 shiftRight = new Vector2(riseRight.y * (Mathf.Tan(Mathf.Deg2Rad * _angleRight)), 0);
 
-                _debugLineRight.End = _startPoint + p2 + a2;
+                _debugLineRight.End = _startPoint + shiftRight + riseRight;
             }
         }
 
