@@ -39,12 +39,12 @@ namespace Assets.Classes
 			PlaySound(IncorrectSoundName + random.Next(IncorrectSoundsCount), true);
 		}
 
-		public TimeSpan PlaySoundRandomly(string prefixName, short incorrectSoundsCount)
+		public TimeSpan PlaySoundRandomly(string prefixName, short soundsCount)
 		{
 			var random = new System.Random();
 			// Unlike PlayIncorrectSound, this picks 1..count inclusive, so these files must be
 			// numbered from 1.
-			string soundName = prefixName + random.Next(1, incorrectSoundsCount + 1);
+			string soundName = prefixName + random.Next(1, soundsCount + 1);
 			PlaySound(soundName, true);
 			return GetSoundDuration(soundName);
 		}

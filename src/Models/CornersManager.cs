@@ -72,7 +72,7 @@ namespace Assets.Models
       var storyboard = gameObject.AddComponent<Storyboard>();
 
       // Alpha is animated on this object's UIWidget, so all corners fade together.
-      var panel = gameObject.GetComponent<UIWidget>();
+      var widget = gameObject.GetComponent<UIWidget>();
       var animation = new DoubleAnimation
       {
         Duration = System.TimeSpan.FromMilliseconds(durationMsec),
@@ -82,7 +82,7 @@ namespace Assets.Models
       animation.Tick +=
         value =>
           {
-            panel.alpha =  (float) value;
+            widget.alpha =  (float) value;
           };
 
       storyboard.Children.Add(animation);

@@ -251,7 +251,7 @@ namespace Assets.Scripts.Models.Rocket
     private void ScaleAnimation(Action onComplete)
     {
       // The bar grows to 1.2× and shrinks back over 0.3 s each way before the callback runs.
-      var timeAnimation = new Vector3Animation
+      var pulseAnimation = new Vector3Animation
       {
         AutoReverse = true,
         Duration = TimeSpan.FromSeconds(.3),
@@ -260,10 +260,10 @@ namespace Assets.Scripts.Models.Rocket
         EasingFunction = new QuarticEase()
       };
 
-      timeAnimation.Tick += value => gameObject.transform.localScale = (Vector3) value;
+      pulseAnimation.Tick += value => gameObject.transform.localScale = (Vector3) value;
 
       var storyboard = gameObject.AddComponent<Storyboard>();
-      storyboard.Children.Add(timeAnimation);
+      storyboard.Children.Add(pulseAnimation);
       storyboard.Completed += (sender, args) =>
       {
         if (onComplete != null)

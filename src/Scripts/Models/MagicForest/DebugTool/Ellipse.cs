@@ -20,8 +20,8 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
         public int LargeAxis = 20;
 
         private Color _lastColor;
-        private int _littleAxis;
-        private int _largeAxis;
+        private int _lastLittleAxis;
+        private int _lastLargeAxis;
         private int _lastDepth;
         private Vector2 _lastCenter;
 
@@ -31,14 +31,14 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
         /// </summary>
         private void FixedUpdate()
         {
-            if (Color != _lastColor || Depth != _lastDepth || LargeAxis != _largeAxis || LittleAxis != _littleAxis || _lastCenter != Center)
+            if (Color != _lastColor || Depth != _lastDepth || LargeAxis != _lastLargeAxis || LittleAxis != _lastLittleAxis || _lastCenter != Center)
             {
                 Redraw();
 
                 _lastColor = Color;
                 _lastDepth = Depth;
-                _littleAxis = LittleAxis;
-                _largeAxis = LargeAxis;
+                _lastLittleAxis = LittleAxis;
+                _lastLargeAxis = LargeAxis;
                 _lastCenter = Center;
             }
         }
@@ -59,8 +59,8 @@ namespace Assets.Scripts.Models.MagicForest.DebugTool
             // straight away.
             _lastColor = Color;
             _lastDepth = Depth;
-            _littleAxis = LittleAxis;
-            _largeAxis = LargeAxis;
+            _lastLittleAxis = LittleAxis;
+            _lastLargeAxis = LargeAxis;
             _lastCenter = Center;
             Redraw();
         }
