@@ -387,7 +387,7 @@ namespace Assets.Scripts.Models.MagicForest
         }
         
         /// <summary>
-        /// After the beginBeginTime delay the hint turns touches on and moves the hand 60 % of the
+        /// After the beginTime delay the hint turns touches on and moves the hand 60 % of the
         /// way toward the other object. Releasing the hand snaps the pot home.
         /// </summary>
         public void ShowHandHint(DragHandHint hand, GameObject other, TimeSpan beginTime)
